@@ -10,7 +10,7 @@ public class GameCenter : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {	
-	
+		Social.localUser.Authenticate(ProcessAuthentication);
 	}
 	
 	// Update is called once per frame

@@ -99,6 +99,7 @@ public enum StageType
 	E_BOSS,
     E_FEVER,
     E_LAYER,
+    E_RESCUE,
 }
 
 /// <summary>
@@ -111,4 +112,14 @@ public enum ItemState
     E_FLY,
     E_INVINCIBLE,
     E_FIRE
+}
+
+/// <summary>
+/// The stored control option (GlobalStorage.m_optionControl): 1 buttons, 2 tilt, 3 swipe.
+/// </summary>
+public enum OPTION_CONTROL
+{
+    E_BUTTON = 1,
+    E_TILT,
+    E_SWIPE,
 }

@@ -296,7 +296,7 @@ public class ObjectSpawner : Spawner
 			// During fever or an active special item the boss is postponed, unless a head start is
 			// still running.
 			if (GlobalData.m_stageType == StageType.E_FEVER
-				|| GlobalData.m_itemState != ESpecialType.E_NONE)
+				|| GlobalData.m_itemState != ItemState.E_NONE)
 			{
 				if (GlobalData.m_player.GetHeadStart() == 0)
 				{

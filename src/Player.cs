@@ -69,6 +69,7 @@ public class Player : MonoBehaviour {
 		E_SLIDING,
 		E_FALLINGDOWN,
 		E_FEVERJUMPING,
+		E_STOP,
 	};
 	
 	/// <summary>
@@ -579,7 +580,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	void UpdateGuage()
 	{
-		if(GlobalData.m_isTutorial && GlobalStage.m_stageState == EStageState.E_TUT5)
+		if(GlobalData.m_isTutorial && GlobalStage.m_stageState == EStageState.E_TUTORIAL)
 			return;
 		
 		if(GlobalData.m_stageType == StageType.E_BOSS)
@@ -1101,7 +1102,7 @@ public class Player : MonoBehaviour {
 					HitEffect();
 					
 					if(other.tag == "bigblock")
-					   GlobalAchievement.AchievementSuccess((int)GlobalAchievement.IDChart.ACHIEVE0TO19 + (int)Achievement.AchieveType.A9_HELMET);   
+					   GlobalAchievement.AchievementSuccess((int)EArchievement.BigBlockHelmet);   
 					return;
 				}
 			}
@@ -1119,7 +1120,7 @@ public class Player : MonoBehaviour {
 				m_uiHUD.SetItemIcons();
 				m_uiHUD.OpenNotification("Mask Saved You!", 1.5f);
 				
-				GlobalAchievement.AchievementSuccess((int)GlobalAchievement.IDChart.ACHIEVE0TO19 + (int)Achievement.AchieveType.A10_MASK);
+				GlobalAchievement.AchievementSuccess((int)EArchievement.FlameMask);
 				
 				return;
 			}
@@ -1184,7 +1185,7 @@ public class Player : MonoBehaviour {
 				}
 				
 				// Lives are restored here, so the tutorial stage costs no life.
-				if(GlobalStage.m_stageState == EStageState.E_TUT5)
+				if(GlobalStage.m_stageState == EStageState.E_TUTORIAL)
 				{
 					if(GlobalData.m_isTutorial || GlobalData.m_stageType == StageType.E_BOSS)
 						GlobalData.m_lives++;
@@ -2291,7 +2292,7 @@ public class Player : MonoBehaviour {
 		GlobalData.m_isTutorial	 = false;
 		m_uiHUD.EnableTutorialCollision(false);
 		
-		if(GlobalStage.m_stageState == EStageState.E_TUT5)
+		if(GlobalStage.m_stageState == EStageState.E_TUTORIAL)
 		{
 			GlobalData.m_isTutorial	 = true;
 			GlobalData.m_speed		 = GetPlayerInitialSpeed();

@@ -769,7 +769,7 @@ public class UIGameHUD : MonoBehaviour {
 		else if(type == 3) {
 			t = "HeadStart Bonus !";
 			GlobalStorage.m_itemHead500 ++;
-			PlayerPrefsEx.SetInt("ItemHead%00", GlobalStorage.m_itemHead500);
+			PlayerPrefsEx.SetInt("ItemHead500", GlobalStorage.m_itemHead500);
 			PlayerPrefsEx.Save();
 		}
 		
