@@ -104,9 +104,9 @@ public class Commands
 	void Show()
 	{
 		m_out.WriteLine("scene " + Application.loadedLevelName);
-		foreach (UILabel label in Object.FindSceneObjectsOfType(typeof(UILabel)) as UILabel[])
+		foreach (UILabel label in UnityEngine.Object.FindSceneObjectsOfType(typeof(UILabel)) as UILabel[])
 			if (label.enabled && !string.IsNullOrEmpty(label.text)) m_out.WriteLine("label " + label.name + ": " + label.text);
-		foreach (UISprite sprite in Object.FindSceneObjectsOfType(typeof(UISprite)) as UISprite[])
+		foreach (UISprite sprite in UnityEngine.Object.FindSceneObjectsOfType(typeof(UISprite)) as UISprite[])
 			if (sprite.enabled) m_out.WriteLine("sprite " + sprite.name + ": " + sprite.spriteName);
 		foreach (KeyValuePair<string, KeyValuePair<Rect, string>> d in GUI.Drawn)
 			m_out.WriteLine("gui " + d.Key + ": " + d.Value.Value);

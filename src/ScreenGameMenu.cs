@@ -33,6 +33,7 @@ public class ScreenGameMenu : MonoBehaviour {
 			// adds only the new movement.
 			if (m_buttonDown == false) {
 				m_buttonDown = true;
+				m_moved = false;
 				m_downX = Input.mousePosition.x;
 			}
 		}
@@ -54,7 +55,6 @@ public class ScreenGameMenu : MonoBehaviour {
 		}
 		else if (Input.GetMouseButtonUp(0)) {
 			m_buttonDown = false;
-			m_moved = false;
 		}
 	}
 	

@@ -34,6 +34,7 @@ public class ScreenShop : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) {
 			if (m_buttonDown == false) {
 				m_buttonDown = true;
+				m_moved = false;
 				m_downX = Input.mousePosition.x;
 			}
 		}
@@ -53,7 +54,6 @@ public class ScreenShop : MonoBehaviour {
 		}
 		else if (Input.GetMouseButtonUp(0)) {
 			m_buttonDown = false;
-			m_moved = false;
 		}
 	}
 	
