@@ -75,10 +75,7 @@ public static partial class Scenes
 		// Found by tag at Start, so all are active then; the script shows and hides them.
 		FullScreen("logo", false, "logo");
 		Clips(FullScreen("intro", true, "intro"), 5f, "intro");
-		// Nothing in the script leaves the title: a tap on it (this button) starts the last fade.
-		UIButtonMessage leave = FullScreen("title", false, "title").AddComponent<UIButtonMessage>();
-		leave.target = intro.gameObject;
-		leave.functionName = "BeginFadeOutTitle";
+		FullScreen("title", false, "title");
 		FullScreen("nowloading", false, "nowloading");
 	}
 

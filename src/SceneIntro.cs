@@ -178,6 +178,10 @@ public class SceneIntro : MonoBehaviour
 		// begin title
 		m_title.guiTexture.enabled = true;
 		m_fadeInTitle.active = true;
+		FadeInOut fadeinout = m_fadeInTitle.GetComponent<FadeInOut>();
+		if (fadeinout) {
+			fadeinout.SetDelegate(new Delegate(BeginFadeOutTitle));
+		}
 		
 		// ready to end this scene
 		m_step = 2;
