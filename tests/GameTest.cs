@@ -32,6 +32,25 @@ public abstract class GameTest : IDisposable
 		return Output.ToString();
 	}
 
+	/// <summary>Starts the program as a player does: the intro, the title tap, then the Game scene's main menu.</summary>
+	protected void StartGame()
+	{
+		Play("scene Intro", "frames 130", "tap 640 360", "frames 70", "tap 640 360", "frames 160");
+		Assert.Equal("Game", Application.loadedLevelName);
+		WaitForWeb();
+	}
+
+	/// <summary>Runs frames until the web requests under way are answered (real time, not game time).</summary>
+	protected void WaitForWeb()
+	{
+		for (int i = 0; i < 200 && WWW.Pending > 0; i++)
+		{
+			System.Threading.Thread.Sleep(50);
+			Play("frames 1");
+		}
+		Play("frames 2");
+	}
+
 	protected static GameObject Find(string name) { return Commands.Find(name); }
 
 	public void Dispose()

@@ -183,10 +183,19 @@ namespace UnityEngine
 		readonly Task<byte[]> m_task;
 		public readonly string url;
 
+		static int s_pending;
+		/// <summary>Host side: how many requests are still under way.</summary>
+		public static int Pending { get { return s_pending; } }
+
 		public WWW(string url)
 		{
 			this.url = url;
-			m_task = Task.Run(() => s_client.GetByteArrayAsync(url));
+			System.Threading.Interlocked.Increment(ref s_pending);
+			m_task = Task.Run(async () =>
+			{
+				try { return await s_client.GetByteArrayAsync(url); }
+				finally { System.Threading.Interlocked.Decrement(ref s_pending); }
+			});
 		}
 		public bool isDone { get { return m_task.IsCompleted; } }
 		public string error
