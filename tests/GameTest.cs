@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -20,8 +24,37 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Host.Reset();
+		ResetGameStatics();
 		Application.persistentDataPath = m_saveFolder;
 		Commands = new Commands(Output);
+	}
+
+	/// <summary>
+	/// A new process would start with the game's static state fresh: every static field of the
+	/// game's and the plug-ins' classes goes back to a copy of the value it had at first start.
+	/// </summary>
+	static List<KeyValuePair<FieldInfo, object>> s_fresh;
+	static void ResetGameStatics()
+	{
+		if (s_fresh == null)
+		{
+			s_fresh = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type type in typeof(Player).Assembly.GetTypes())
+			{
+				if (type.Namespace == "UnityEngine" || type.ContainsGenericParameters) continue;
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) s_fresh.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> e in s_fresh) e.Key.SetValue(null, Copy(e.Value));
+	}
+
+	static object Copy(object value)
+	{
+		if (value is ICloneable) return ((ICloneable)value).Clone();
+		if (value is ICollection && value.GetType().IsGenericType) return Activator.CreateInstance(value.GetType(), value);
+		return value;
 	}
 
 	/// <summary>Runs the commands and returns what they printed.</summary>

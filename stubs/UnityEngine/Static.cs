@@ -115,7 +115,14 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
 		public static void Quit() { Host.QuitRequested = true; }
 		public static void OpenURL(string url) { OpenedURLs.Add(url); }
-		internal static void Reset() { OpenedURLs.Clear(); }
+		internal static void Reset()
+		{
+			OpenedURLs.Clear();
+			platform = RuntimePlatform.Android;
+			AudioListener.pause = false;
+			AudioListener.volume = 1f;
+			Handheld.VibrateCount = 0;
+		}
 	}
 
 	/// <summary>Editor drawing aids; nothing is drawn.</summary>
