@@ -207,20 +207,22 @@ public static partial class Scenes
 		option.m_controlButton = UiCheckbox("controlButton", panel, root, "ControlButton", GlobalStorage.m_optionControl == 1);
 		option.m_controlTilt = UiCheckbox("controlTilt", panel, root, "ControlTilt", GlobalStorage.m_optionControl == 2);
 		UiButton("buttonControlSlide", panel, root, "ControlSlide");
+		UiButton("buttonControlTiltEx", panel, root, "ControlTiltEx");
 		option.m_vibeOn = UiCheckbox("vibeOn", panel, root, "VibeOn", GlobalStorage.m_optionVibe == 1);
 		option.m_vibeOff = UiCheckbox("vibeOff", panel, root, "VibeOff", GlobalStorage.m_optionVibe != 1);
 		option.m_TutorialOn = UiCheckbox("TutorialOn", panel, root, "TutorialOn", GlobalStorage.m_tutorialON == 1);
 		option.m_TutorialOff = UiCheckbox("TutorialOff", panel, root, "TutorialOff", GlobalStorage.m_tutorialON != 1);
 		UiButton("buttonCloseOptionMenu", panel, root, "CloseOptionMenu");
 
-		// Start window: the mode buttons with their locks (UIMainMenu), the warp start and close.
+		// The main menu's mode buttons with their locks (UIMainMenu sets the locks each time the main
+		// menu opens); the start window: the warp start and close.
 		GameObject window = ui.m_startWindow = Make("startWindow", root);
-		menu.m_buttonBeginner = UiButton("buttonBeginner", window, root, "StartBeginnerMode").GetComponent<UISprite>();
-		menu.m_lockBeginner = Sprite("lockBeginner", window, "lock");
-		menu.m_buttonAdvanced = UiButton("buttonAdvanced", window, root, "StartAdvancedMode").GetComponent<UISprite>();
-		menu.m_lockAdvanced = Sprite("lockAdvanced", window, "lock");
-		menu.m_buttonChallenge = UiButton("buttonChallenge", window, root, "LoadGame").GetComponent<UISprite>();
-		menu.m_lockChallenge = Sprite("lockChallenge", window, "lock");
+		menu.m_buttonBeginner = UiButton("buttonBeginner", main, root, "StartBeginnerMode").GetComponent<UISprite>();
+		menu.m_lockBeginner = Sprite("lockBeginner", main, "lock");
+		menu.m_buttonAdvanced = UiButton("buttonAdvanced", main, root, "StartAdvancedMode").GetComponent<UISprite>();
+		menu.m_lockAdvanced = Sprite("lockAdvanced", main, "lock");
+		menu.m_buttonChallenge = UiButton("buttonChallenge", main, root, "LoadGame").GetComponent<UISprite>();
+		menu.m_lockChallenge = Sprite("lockChallenge", main, "lock");
 		UiButton("buttonLoadGameWarp", window, root, "LoadGameWarp");
 		UiButton("buttonCloseStartWindow", window, root, "CloseStartWindow");
 
@@ -437,9 +439,11 @@ public static partial class Scenes
 		shop.m_charDescList = UiList(GlobalStorage.m_charDescs);
 		shop.m_charPriceList = new int[GlobalStorage.m_charPrices.Count];
 		for (int i = 0; i < shop.m_charPriceList.Length; i++) shop.m_charPriceList[i] = (int)GlobalStorage.m_charPrices[i];
-		// No friend discount in the lists: 0 hides the discount widgets.
+		// Friend offer: a costume for sale costs half with 3 friends ranked; the free one has none (0
+		// hides the discount widgets).
 		shop.m_charDiscountList = new int[shop.m_charPriceList.Length];
 		shop.m_charDiscountConditionList = new int[shop.m_charPriceList.Length];
+		for (int i = 1; i < shop.m_charPriceList.Length; i++) { shop.m_charDiscountList[i] = shop.m_charPriceList[i] / 2; shop.m_charDiscountConditionList[i] = 3; }
 
 		// Stars and eggs for money, the free-star posts and the video ad.
 		shop.panelStars = Make("panelStars", go);

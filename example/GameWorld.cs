@@ -116,12 +116,10 @@ public static partial class Scenes
 		sky.m_object = WorldSkyShip("SkyShip", drop);
 		sky.m_dropObject = drop;
 
-		// A plain spawner of enemies at random lanes on its own timer, outside the stage design
-		// (it would run in the menu and the tutorial too): present with its prefab, switched off.
+		// A plain spawner of enemies at random lanes on its own timer, outside the stage design.
 		EnemySpawner enemies = Add<EnemySpawner>("EnemySpawner");
 		enemies.transform.position = new Vector3(0, 0, SpawnZ);
 		enemies.m_objectPrefab = new Transform[] { obstacles[7] };
-		enemies.enabled = false;
 
 		BuildWorldBossNodes();
 		s_worldTutorial = BuildWorldTutorialTrigger();

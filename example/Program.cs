@@ -55,7 +55,7 @@ public class Commands
 				Input.SetKey(w[1], w.Length < 3 || w[2] == "down");
 				Host.Step(Frame);
 				break;
-			case "tilt": Input.acceleration = new Vector3(F(w[1]), 0, 0); break;
+			case "tilt": Input.acceleration = new Vector3(0, F(w[1]), 0); break;	// sideways on a device held in landscape: its y axis
 			case "send":
 				Find(w[1]).SendMessage(w[2], w.Length > 3 ? Argument(w[3]) : null);
 				break;

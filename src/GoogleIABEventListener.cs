@@ -110,8 +110,8 @@ public class GoogleIABEventListener : MonoBehaviour
 	void purchaseFailedEvent( string error )
 	{
 		Debug.Log( "purchaseFailedEvent: " + error );
-		GlobalData.m_player.m_uiShop.OpenNotification("Purchase Failed! \n Check your Internet Connection.",2.0f,string.Empty);
 		GlobalData.m_player.m_uiManager.ClosePurchaseInProgress();
+		GlobalData.m_player.m_uiShop.OpenNotification("Purchase Failed! \n Check your Internet Connection.",2.0f,string.Empty);
 	}
 
 	

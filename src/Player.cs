@@ -1201,7 +1201,7 @@ public class Player : MonoBehaviour {
 					
 					m_components.runDust.particleEmitter.emit = false;						
 					EnableRenderer(false, false);			
-					Instantiate(m_ghostEx, transform.position, Quaternion.identity);
+					m_ghostObject = (Transform)Instantiate(m_ghostEx, transform.position, Quaternion.identity);
 				}
 				
 				if(GlobalData.m_lives > 0)
@@ -2283,7 +2283,7 @@ public class Player : MonoBehaviour {
 		
 		GlobalData.m_objectSpawner.Reset(); 
 		
-		GameObject trigger = GameObject.FindWithTag("tutorialtrigger");
+		GameObject trigger = m_uiHUD.m_tutCollision;
 		if(trigger != null)
 		{
 			trigger.collider.enabled = false;

@@ -793,12 +793,12 @@ public class UIGameHUD : MonoBehaviour {
 	
 	void UseItemExtraLife()
 	{
+		if(!GlobalStorage.UseExtraLife()) return;
 		NGUITools.SetActive(m_extraLife.gameObject, false);
 		
 		GlobalData.m_lives ++;
 		UpdateLife();
 		
-		GlobalStorage.UseExtraLife();
 		OpenNotification("EXTRA LIFE ADDED");
 	}
 	

@@ -824,7 +824,7 @@ UIDraggablePanel panel = m_statPanel.GetComponentInChildren<UIDraggablePanel>();
 		NGUITools.SetActive(m_gameClear, b);
 		
 		if (b) {
-			UIDraggablePanel panel = m_gameOver.GetComponentInChildren<UIDraggablePanel>();
+			UIDraggablePanel panel = m_gameClear.GetComponentInChildren<UIDraggablePanel>();
 			if (panel != null) {
 				panel.ResetPosition();
 			}
@@ -1696,6 +1696,7 @@ Facebook.instance.graphRequest(url, Prime31.HTTPVerb.GET, FacebookAppRequestRece
 		}
 		
 		if (error != null) {
+			Invoke("FacebookCheckDone", 2.0f);
 			return;
 		}
 		

@@ -183,10 +183,10 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_until = Time.time + seconds; }
 	}
 
-	/// <summary>A real HTTP GET; HttpClient honours the standard http_proxy setting.</summary>
+	/// <summary>A real HTTP GET; a client per request honours the proxy setting of that moment
+	/// (HttpClient.DefaultProxy, from the standard http_proxy setting).</summary>
 	public sealed class WWW
 	{
-		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<byte[]> m_task;
 		public readonly string url;
 
@@ -200,7 +200,7 @@ namespace UnityEngine
 			System.Threading.Interlocked.Increment(ref s_pending);
 			m_task = Task.Run(async () =>
 			{
-				try { return await s_client.GetByteArrayAsync(url); }
+				try { using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) }) return await client.GetByteArrayAsync(url); }
 				finally { System.Threading.Interlocked.Decrement(ref s_pending); }
 			});
 		}
