@@ -171,7 +171,7 @@ public class UIIntroManager : MonoBehaviour {
 	// ゲームをはじめる前に、ローディングを表示しておく。
 	void StartLoading()
 	{
-		this.SetActiveIntro(false);
+		this.SetActiveTitle(false);
 
 		m_methodName = "StartGame";
 		FadeIn(false);

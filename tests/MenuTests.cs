@@ -32,6 +32,7 @@ public class MenuTests : GameTest
 		Assert.Equal(0f, music.volume);
 		Play("tap 640 360", "frames 90");
 		Assert.True(Find("loadingLabel").active);
+		Assert.False(Find("titleLabel").active);
 		Assert.Equal("Intro", Application.loadedLevelName);
 		Play("frames 40");
 		Assert.Equal("Game", Application.loadedLevelName);
