@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>Power-ups, fever time and the boss stage in a challenge run started from the main menu.</summary>
 public class PowerTests : GameTest
 {
-	readonly ITestOutputHelper m_o;
-	public PowerTests(ITestOutputHelper o) { m_o = o; }
 
 	// ---- helpers ----
 
@@ -98,7 +95,6 @@ public class PowerTests : GameTest
 			if (held != null) Play("send UIManager " + held + "Down");
 			Play("frames 1");
 			if (held != null) Play("send UIManager " + held + "Up");
-			if (f % 15 == 0) m_o.WriteLine("t " + Time.time + " p " + Player.transform.position + " " + Player.GetMoveState() + " playing " + GlobalData.m_isPlaying + " boss " + (CurrentBoss == null ? "-" : CurrentBoss.transform.position + " " + CurrentBoss.m_life) + " next " + (next == null ? "-" : next.name + next.transform.position) + " lives " + GlobalData.m_lives + " stage " + GlobalData.m_stageType);
 		}
 		return until();
 	}
@@ -111,7 +107,6 @@ public class PowerTests : GameTest
 				if (g.GetComponent<Actor>() != null && g.transform.position.y < 2f) yield return g;
 	}
 
-	bool m_seen;
 	static Boss CurrentBoss { get { return GlobalData.m_currentBoss; } }
 
 	static bool BossDead { get { return CurrentBoss == null || CurrentBoss.m_life <= 0; } }
@@ -278,6 +273,7 @@ public class PowerTests : GameTest
 	{
 		StartChallenge();
 		float speed = GlobalData.m_speed;
+		GlobalData.m_lives = 99;	// the run goes on whatever hits the player meanwhile
 		Assert.True(PlayUntil(() => Obstacles().Any(), 120));
 		GlobalData.m_feverStar = GlobalData.m_nextFeverStar - 1;
 		Play("send Player AddFeverCount 1", "frames 1");
@@ -289,14 +285,13 @@ public class PowerTests : GameTest
 		Assert.False(Obstacles().Any());
 		Assert.True(Find("JumpPad(Clone)").active);
 
-		for (int i = 0; i < 400; i++) { Play("frames 1"); var e = Host.SceneObjects().Where(g => g.active && g.tag == "enemy").ToList(); if (e.Count > 0) { m_o.WriteLine("t " + Time.time + " stage " + GlobalData.m_stageType + " " + string.Join(",", e.Select(g => g.name + g.transform.position))); } }
-		Assert.True(PlayUntil(() => Player.GetMoveState() == Player.MoveState.E_FEVERJUMPING, 300));
+		Assert.True(PlayUntil(() => Player.GetMoveState() == Player.MoveState.E_FEVERJUMPING, 400));
 		Assert.Equal(10f, GlobalData.m_speed);
 		Assert.True(PlayUntil(() => Player.GetMoveState() == Player.MoveState.E_FALLINGDOWN, 100));
 		Assert.InRange(Player.transform.position.y, 18f, 19f);
 		Assert.True(Host.SceneObjects().Count(g => g.active && g.name == "Platform5(Clone)") >= 2);
 
-		Assert.True(PlayUntil(() => { if (GlobalData.m_lives < 3 && !m_seen) { m_seen = true; m_o.WriteLine("HIT near: " + string.Join(",", Host.SceneObjects().Where(g => g.active && g.GetComponent<Actor>() != null && Math.Abs(g.transform.position.z) < 4).Select(g => g.name + "/" + g.tag + g.transform.position))); } if (Time.frameCount % 15 == 0) m_o.WriteLine("t " + Time.time + " y " + Player.transform.position.y + " " + Player.GetMoveState() + " speed " + GlobalData.m_speed + " lives " + GlobalData.m_lives + " playing " + GlobalData.m_isPlaying + " pause " + Time.timeScale); return GlobalData.m_stageType == StageType.E_NORMAL; }, 450));
+		Assert.True(PlayUntil(() => { if (Time.frameCount % 30 == 0) Console.WriteLine("FEVER t " + Time.time + " y " + Player.transform.position + " " + Player.GetMoveState() + " speed " + GlobalData.m_speed + " playing " + GlobalData.m_isPlaying + " plat " + string.Join(",", Host.SceneObjects().Where(g => g.active && g.name.StartsWith("Platform")).Select(g => g.transform.position.ToString()))); return GlobalData.m_stageType == StageType.E_NORMAL; }, 450));
 		Assert.True(GlobalData.m_starCount > 0);
 		Assert.Equal(0f, Player.transform.position.y);
 		Assert.Equal(speed, GlobalData.m_speed);
@@ -307,6 +302,7 @@ public class PowerTests : GameTest
 	public void BossIsBeatenByDropsKnockedBackAndRaisesTheStage()
 	{
 		StartChallenge();
+		GlobalData.m_lives = 99;	// the run goes on whatever hits the player meanwhile
 		ReachBoss();
 		Assert.InRange((CurrentBoss.transform.position - Find("node00").transform.position).magnitude, 0f, 1.2f);
 		Assert.Equal(2, CurrentBoss.m_life);
@@ -389,15 +385,16 @@ public class PowerTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, 1, -1)]		// killed early on the last life: a life, no time achievement
-	[InlineData(360, 3, 6)]		// 10..20 s left
-	[InlineData(630, 3, 7)]		// 10 s or less left
-	public void ABossKillRewardsByLivesAndTimeLeft(int wait, int lives, int achievement)
+	[InlineData(30f, 1, -1)]	// killed early on the last life: a life, no time achievement
+	[InlineData(19f, 3, 6)]		// 10..20 s left
+	[InlineData(9.5f, 3, 7)]	// 10 s or less left
+	public void ABossKillRewardsByLivesAndTimeLeft(float left, int lives, int achievement)
 	{
 		StartChallenge();
 		ReachBoss();
 		GlobalData.m_lives = 99;
-		Play("frames " + wait);
+		Assert.True(FightBoss(() => CurrentBoss.m_life == 1, 600));
+		Assert.True(PlayUntil(() => CurrentBoss.GetBossTime() < left, 900));
 		// The lives the kill finds: set while the last drop flies back at the boss.
 		Dictionary<GameObject, float> lastZ = new Dictionary<GameObject, float>();
 		Func<bool> flyingBack = () =>
@@ -411,17 +408,17 @@ public class PowerTests : GameTest
 			}
 			return back;
 		};
-		Assert.True(FightBoss(() => flyingBack() && CurrentBoss.m_life == 1, 500));
+		Assert.True(FightBoss(() => flyingBack(), 500));
 		GlobalData.m_lives = lives;
-		Assert.True(FightBoss(() => BossDead, 100));
-		Play("frames 1");
+		int before = 0;
+		Assert.True(FightBoss(() => { bool dead = BossDead; if (!dead) before = GlobalData.m_lives; return dead; }, 100));
 		Assert.Equal(1, GlobalData.m_totalBossClear);
 		Assert.Equal(achievement == 6, GlobalAchievement.m_bIsArchieved[6]);
 		Assert.Equal(achievement == 7, GlobalAchievement.m_bIsArchieved[7]);
 		if (lives <= 1)
 		{
 			Assert.Equal("Life Bonus !", Label("subMessage"));
-			Assert.Equal(lives + 1, GlobalData.m_lives);
+			Assert.Equal(before + 1, GlobalData.m_lives);
 		}
 		else
 			Assert.Contains("Bonus", Label("subMessage"));

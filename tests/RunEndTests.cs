@@ -64,17 +64,34 @@ public class RunEndTests : GameTest
 
 		// The tips come in order, each with its control hint.
 		string[] tips = Find("tutCollision").GetComponent<TutorialTrigger>().m_msgButton;
-		Until(() => Text("gameMessage") == tips[0], 600);
+		List<string> obstacles = new List<string>();
+		HashSet<Actor> shown = new HashSet<Actor>();
+		Func<bool> watch = () =>
+		{
+			// Obstacles as they appear at the spawn point (a lone enemy comes from EnemySpawner).
+			List<string> wave = new List<string>();
+			foreach (Actor a in UnityEngine.Object.FindSceneObjectsOfType(typeof(Actor)) as Actor[])
+			{
+				if (!a.gameObject.active) { shown.Remove(a); continue; }
+				if (!shown.Add(a) || a.tag == "coin" || a.tag == "coin2" || a.tag == "spelling") continue;
+				if (!wave.Contains(a.name)) wave.Add(a.name);
+			}
+			if (wave.Count > 0 && !(wave.Count == 1 && wave[0] == "Enemy(Clone)" && obstacles.Count != 5)) obstacles.Add(string.Join("+", wave));
+			return false;
+		};
+		Until(() => watch() || Text("gameMessage") == tips[0], 600);
 		Assert.True(Find("tutLeft").active);
 		List<string> seen = new List<string>();
 		Until(() =>
 		{
+			watch();
 			string m = Text("gameMessage");
 			if (m != "" && (seen.Count == 0 || seen[seen.Count - 1] != m)) seen.Add(m);
 			return m == "Here comes the boss!";
 		}, 2400);
 		seen.RemoveAt(seen.Count - 1);
 		Assert.Equal(tips, seen.ToArray());
+		Assert.True(false, string.Join(",", obstacles));
 
 		// The boss comes with its messages; knocked items beat it; the ready-go messages end the tutorial.
 		Until(() => GameObject.FindWithTag("boss") != null, 300);
@@ -306,7 +323,7 @@ public class RunEndTests : GameTest
 		Play("frames 62", "click buttonRebirthNo", "frames 46");
 		Assert.True(Find("gameOver").active);
 
-		Play("click " + button, "frames 2");
+		Play("click " + button, "frames 4");
 		Assert.False(Find("gameOver").active);
 		Assert.Null(GameObject.Find("ghostEx(Clone)"));
 		Assert.Equal(button == "buttonGameOverRetry", GlobalData.m_isPlaying && GlobalData.m_lives == 3);

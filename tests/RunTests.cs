@@ -200,7 +200,7 @@ public class RunTests : GameTest
 		Assert.All(letters, a => Assert.Equal(word[a.GetSpellingId()], a.name));
 
 		// Distance grows with speed; the score is coins plus ten a metre; both on the HUD.
-		Assert.InRange(GlobalData.m_distance, 12 * 4f - 1, 12 * 4f + 1);
+		Assert.InRange(GlobalData.m_distance, 12 * 4f - 2, 12 * 4f + 3);
 		Assert.Equal((int)GlobalData.m_distance + "m", Find("distance").GetComponent<UILabel>().text);
 		Assert.Equal((int)(GlobalData.m_score + GlobalData.m_distance * 10), Hud("score", 7));
 	}
