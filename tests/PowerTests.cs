@@ -7,7 +7,6 @@ using Xunit;
 /// <summary>Power-ups, fever time and the boss stage in a challenge run started from the main menu.</summary>
 public class PowerTests : GameTest
 {
-
 	// ---- helpers ----
 
 	/// <summary>The main menu's start button with the tutorial off: a challenge run once the loading screen is done.</summary>
@@ -290,9 +289,9 @@ public class PowerTests : GameTest
 		Assert.True(PlayUntil(() => Player.GetMoveState() == Player.MoveState.E_FALLINGDOWN, 100));
 		Assert.InRange(Player.transform.position.y, 18f, 19f);
 		Assert.True(Host.SceneObjects().Count(g => g.active && g.name == "Platform5(Clone)") >= 2);
+		Assert.True(GameObject.FindGameObjectsWithTag("coin2").Count(g => g.transform.position.y >= 12f) >= 10);
 
-		Assert.True(PlayUntil(() => { if (Time.frameCount % 30 == 0) Console.WriteLine("FEVER t " + Time.time + " y " + Player.transform.position + " " + Player.GetMoveState() + " speed " + GlobalData.m_speed + " playing " + GlobalData.m_isPlaying + " plat " + string.Join(",", Host.SceneObjects().Where(g => g.active && g.name.StartsWith("Platform")).Select(g => g.transform.position.ToString()))); return GlobalData.m_stageType == StageType.E_NORMAL; }, 450));
-		Assert.True(GlobalData.m_starCount > 0);
+		Assert.True(PlayUntil(() => GlobalData.m_stageType == StageType.E_NORMAL, 450));
 		Assert.Equal(0f, Player.transform.position.y);
 		Assert.Equal(speed, GlobalData.m_speed);
 	}

@@ -64,22 +64,18 @@ public class RunEndTests : GameTest
 
 		// The tips come in order, each with its control hint.
 		string[] tips = Find("tutCollision").GetComponent<TutorialTrigger>().m_msgButton;
+		// The obstacles as they appear (a lone enemy is EnemySpawner's; the tutorial's enemy row fills all lanes).
 		List<string> obstacles = new List<string>();
-		HashSet<Actor> shown = new HashSet<Actor>();
-		Func<bool> watch = () =>
+		HashSet<Actor> active = new HashSet<Actor>();
+		Action watch = () =>
 		{
-			// Obstacles as they appear at the spawn point (a lone enemy comes from EnemySpawner).
-			List<string> wave = new List<string>();
+			List<Actor> fresh = new List<Actor>();
 			foreach (Actor a in UnityEngine.Object.FindSceneObjectsOfType(typeof(Actor)) as Actor[])
-			{
-				if (!a.gameObject.active) { shown.Remove(a); continue; }
-				if (!shown.Add(a) || a.tag == "coin" || a.tag == "coin2" || a.tag == "spelling") continue;
-				if (!wave.Contains(a.name)) wave.Add(a.name);
-			}
-			if (wave.Count > 0 && !(wave.Count == 1 && wave[0] == "Enemy(Clone)" && obstacles.Count != 5)) obstacles.Add(string.Join("+", wave));
-			return false;
+				if (!a.gameObject.active) active.Remove(a);
+				else if (active.Add(a) && a.tag != "coin" && a.tag != "coin2" && a.tag != "spelling") fresh.Add(a);
+			if (fresh.Count > 0 && !(fresh.Count == 1 && fresh[0].tag == "enemy")) obstacles.Add(fresh[0].name);
 		};
-		Until(() => watch() || Text("gameMessage") == tips[0], 600);
+		Until(() => { watch(); return Text("gameMessage") == tips[0]; }, 600);
 		Assert.True(Find("tutLeft").active);
 		List<string> seen = new List<string>();
 		Until(() =>
@@ -91,7 +87,12 @@ public class RunEndTests : GameTest
 		}, 2400);
 		seen.RemoveAt(seen.Count - 1);
 		Assert.Equal(tips, seen.ToArray());
-		Assert.True(false, string.Join(",", obstacles));
+		// EnemySpawner's enemies pass the trigger too and move the tips on, so the boss may come
+		// before the tutorial's last obstacles: those seen come in the tutorial's order.
+		string[] order = { "Block1(Clone)", "SliderLow(Clone)", "SliderHigh(Clone)", "Block2(Clone)", "BigBlock(Clone)", "Enemy(Clone)",
+			"Bomb(Clone)", "Block2(Clone)" };
+		Assert.InRange(obstacles.Count, 3, order.Length);
+		Assert.Equal(order[..obstacles.Count], obstacles.ToArray());
 
 		// The boss comes with its messages; knocked items beat it; the ready-go messages end the tutorial.
 		Until(() => GameObject.FindWithTag("boss") != null, 300);
