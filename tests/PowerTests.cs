@@ -177,13 +177,14 @@ public class PowerTests : GameTest
 		StartChallenge();
 		float speed = GlobalData.m_speed;
 		SpecialMovement(ItemState.E_FLY);
+		float start = Time.time;
 		Assert.Equal(5f, Player.transform.position.y);
 		Assert.Equal(speed + 10, GlobalData.m_speed);
 		Assert.True(Find("fly").active);
-		Play("frames 200");
+		PlayUntil(() => Time.time - start > 6.8f, 400);
 		Assert.Equal(ItemState.E_FLY, GlobalData.m_itemState);
 		Assert.Equal(5f, Player.transform.position.y);
-		Play("frames 12");
+		PlayUntil(() => Time.time - start > 7.1f, 30);
 		Assert.Equal(ItemState.E_NONE, GlobalData.m_itemState);
 		Assert.Equal(0f, Player.transform.position.y);
 		Assert.Equal(speed, GlobalData.m_speed);
@@ -223,11 +224,12 @@ public class PowerTests : GameTest
 		float speed = GlobalData.m_speed;
 		float cameraZ = Camera.position.z;
 		SpecialMovement(ItemState.E_INVINCIBLE);
+		float start = Time.time;
 		Assert.Equal(speed + 1, GlobalData.m_speed);
 		Assert.Equal(cameraZ - 4, Camera.position.z, 3);
 		Assert.Equal("invincible", Player.GetComponentInChildren<SkinnedMeshRenderer>().material.name);
 		Assert.True(Find("hudInvincible").active);
-		Play("frames 212");
+		PlayUntil(() => Time.time - start > 7.1f, 400);
 		Assert.Equal(ItemState.E_NONE, GlobalData.m_itemState);
 		Assert.Equal(speed, GlobalData.m_speed);
 		Assert.Equal(cameraZ, Camera.position.z, 3);
@@ -249,7 +251,8 @@ public class PowerTests : GameTest
 		HashSet<GameObject> seen = new HashSet<GameObject>();
 		HashSet<float> xs = new HashSet<float>();
 		int count = 0;
-		for (int i = 0; i < 180; i++)
+		float start = Time.time;
+		while (Time.time - start < 6f)
 		{
 			Play("frames 1");
 			HashSet<GameObject> now = new HashSet<GameObject>(Host.SceneObjects().Where(g => g.active && g.name == "FireBall(Clone)"));
@@ -262,7 +265,7 @@ public class PowerTests : GameTest
 		}
 		Assert.InRange(count, shots - 2, shots + 1);
 		Assert.Subset(new HashSet<float>(lanes), xs);
-		Play("frames " + (30 * (7 + level - 1) - 175));
+		PlayUntil(() => Time.time - start > 7 + level - 1 + 0.1f, 600);
 		Assert.Equal(ItemState.E_NONE, GlobalData.m_itemState);
 		Assert.Equal("speedline_normal", SpeedLine);
 	}
@@ -372,9 +375,9 @@ public class PowerTests : GameTest
 		StartChallenge();
 		ReachBoss();
 		GlobalData.m_lives = 99;
-		Play("frames 600");
+		Assert.True(PlayUntil(() => CurrentBoss.GetBossTime() < 10f, 1200));
 		Assert.StartsWith("9.", HudTimer());
-		Assert.True(PlayUntil(() => GlobalData.m_stageType != StageType.E_BOSS, 330));
+		Assert.True(PlayUntil(() => GlobalData.m_stageType != StageType.E_BOSS, 700));
 		Assert.Equal(1, GlobalData.m_stage);
 		Assert.Equal(0, GlobalData.m_totalBossClear);
 		Assert.True(Find("road1").active);
@@ -399,12 +402,15 @@ public class PowerTests : GameTest
 		Func<bool> flyingBack = () =>
 		{
 			bool back = false;
+			Dictionary<GameObject, float> z = new Dictionary<GameObject, float>();
 			foreach (GameObject g in GameObject.FindGameObjectsWithTag("bounce").Concat(GameObject.FindGameObjectsWithTag("breakable")))
 			{
+				if (!g.GetComponent<Actor>().m_bossDrop) continue;
 				float z0;
-				if (lastZ.TryGetValue(g, out z0) && g.transform.position.z > z0 + 0.1f) back = true;
-				lastZ[g] = g.transform.position.z;
+				z[g] = g.transform.position.z;
+				if (lastZ.TryGetValue(g, out z0) && z[g] > z0 + 0.1f && z[g] < z0 + 3f) back = true;	// not a reused drop placed anew
 			}
+			lastZ = z;
 			return back;
 		};
 		Assert.True(FightBoss(() => flyingBack(), 500));
