@@ -64,7 +64,7 @@ public static partial class Scenes
 			/* 4 */ WorldActor("SliderHigh", "slider", new Vector3(0, 1.6f, 0), new Vector3(5.5f, 1.2f, 0.5f), explosion, crash),	// slide under
 			/* 5 */ WorldActor("SliderLow", "slider", new Vector3(0, 0.3f, 0), new Vector3(5.5f, 0.6f, 0.5f), explosion, crash),	// jump over
 			/* 6 */ WorldActor("SliderLeftRight", "slider", new Vector3(0, 1.25f, 0), new Vector3(0.9f, 2.5f, 0.5f), explosion, crash),
-			/* 7 */ WorldActor("Enemy", "enemy", new Vector3(0, 0.8f, 0), new Vector3(0.8f, 1.6f, 0.8f), explosion, crash),
+			/* 7 */ WorldActor("Enemy", "enemy", new Vector3(0, 0.8f, 0), new Vector3(0.8f, 1.6f, 0.8f), explosion, crash, ShadowBase.ShadowType.EGround),
 			/* 8 */ WorldSkyShip("DropShip", drop),
 			/* 9 */ WorldActor("Bomb", "explosion", new Vector3(0, 1.4f, 0), new Vector3(0.8f, 0.8f, 0.8f), explosion, Clip("bomb", 1f)),	// hovers: slide under
 			/* 10 */ WorldActor("SliderUpDown", "slider", new Vector3(0, 0.25f, 0), new Vector3(5.5f, 0.5f, 0.5f), explosion, crash),
@@ -234,6 +234,12 @@ public static partial class Scenes
 		shadowBase.m_isParentPlayer = true;
 		shadowBase.m_shadowType = ShadowBase.ShadowType.EAlways;
 
+		// A number board by the menu stage: its renderer holds eight materials, NumKey shows one.
+		GameObject numKey = Make("numKey");
+		numKey.transform.position = new Vector3(-101.5f, 1.5f, 1f);
+		numKey.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { Mat("numKey0"), Mat("numKey1"), Mat("numKey2"), Mat("numKey3"), Mat("numKey4"), Mat("numKey5"), Mat("numKey6"), Mat("numKey7") };
+		numKey.AddComponent<NumKey>();
+
 		// What the player instantiates.
 		Fire fire = Make("Fire").AddComponent<Fire>();
 		fire.gameObject.AddComponent<ParticleRenderer>().sharedMaterial = Mat("fire");
@@ -377,6 +383,11 @@ public static partial class Scenes
 			manager.m_rails[i] = rail;
 			manager.m_skyboxes[i] = skybox;
 		}
+		// A water layer under the road sets, its texture scrolling toward the player.
+		GameObject water = Make("water", manager.gameObject);
+		water.transform.localPosition = new Vector3(0, -2f, 100f);
+		water.AddComponent<MeshRenderer>().sharedMaterial = Mat("water");
+		water.AddComponent<UVAnimation>().scrollSpeed = -0.5f;
 		// Curve targets (x, y bend and distance) per stage; past the table the last one is kept.
 		manager.m_curves = new Vector3[]
 		{
@@ -435,8 +446,8 @@ public static partial class Scenes
 
 	// ---- Things on the road ----
 
-	/// <summary>A pooled road thing: Actor, tag and trigger box on the root, a placeholder mesh below.</summary>
-	static Transform WorldActor(string name, string tag, Vector3 center, Vector3 size, Transform effect, AudioClip sound)
+	/// <summary>A pooled road thing: Actor, tag and trigger box on the root, a placeholder mesh (and shadow, if given) below.</summary>
+	static Transform WorldActor(string name, string tag, Vector3 center, Vector3 size, Transform effect, AudioClip sound, ShadowBase.ShadowType? shadow = null)
 	{
 		GameObject go = Make(name, null, tag);
 		Actor actor = go.AddComponent<Actor>();
@@ -447,8 +458,19 @@ public static partial class Scenes
 		mesh.transform.localPosition = center;
 		mesh.transform.localScale = size;
 		mesh.AddComponent<MeshRenderer>().sharedMaterial = Mat(name, "Curved");
+		if (shadow != null) WorldShadow(go, shadow.Value);
 		go.AddComponent<ShaderObject>();
 		return Host.MakePrefab(go).transform;
+	}
+
+	/// <summary>A flat shadow under the root, kept on the ground and shown by the root's height.</summary>
+	static void WorldShadow(GameObject root, ShadowBase.ShadowType type)
+	{
+		GameObject go = Make(root.name + "Shadow", root);
+		go.AddComponent<MeshRenderer>().sharedMaterial = Mat("shadow");
+		ShadowBase shadow = go.AddComponent<ShadowBase>();
+		shadow.m_parentObject = root.transform;
+		shadow.m_shadowType = type;
 	}
 
 	/// <summary>A ship flying in 5 units up that drops its load onto the road ahead of the player.</summary>
@@ -462,6 +484,7 @@ public static partial class Scenes
 		GameObject mesh = Make("mesh", go);
 		mesh.transform.localScale = new Vector3(1.2f, 0.6f, 1.2f);
 		mesh.AddComponent<MeshRenderer>().sharedMaterial = Mat(name, "Curved");
+		WorldShadow(go, ShadowBase.ShadowType.ESky);
 		go.AddComponent<ShaderObject>();
 		return Host.MakePrefab(go).transform;
 	}

@@ -112,7 +112,7 @@ public class Commands
 			m_out.WriteLine("gui " + d.Key + ": " + d.Value.Value);
 		m_out.WriteLine(string.Format(CultureInfo.InvariantCulture,
 			"score {0:0} distance {1:0} lives {2} stars {3} eggs {4} item {5} stage {6}",
-			GlobalData.m_score, GlobalData.m_distance, GlobalData.m_lives, GlobalStorage.m_star,
+			GlobalData.m_totalScore, GlobalData.m_distance, GlobalData.m_lives, GlobalStorage.m_star,
 			GlobalStorage.m_egg, GlobalData.m_itemState, GlobalData.m_stageType));
 	}
 }

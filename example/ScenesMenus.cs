@@ -58,6 +58,12 @@ public static partial class Scenes
 		Label("titleLabel", manager.m_title, "Tap to start");
 		manager.m_loading = Make("loading");
 		Label("loadingLabel", manager.m_loading, "Now loading");
+
+		// The background music, kept across the load of "Game".
+		AudioSource music = Add<AudioSource>("music");
+		music.clip = Clip("music", 60f);
+		music.loop = true;
+		music.gameObject.AddComponent<NonDestroyObject>();
 	}
 
 	// Logo, intro and title behind fades, then "now loading" kept across the load of "Game".

@@ -462,50 +462,71 @@ public class WorldTests : GameTest, System.IDisposable
 	}
 
 	[Fact]
-	public void SceneryScriptsScrollPickAndOutliveALoad()
+	public void TheIntroMusicOutlivesTheLoadIntoGameAndTheRestDoesNot()
 	{
 		StartGame();
-		GameObject go = new GameObject("uv");
-		Material[] mats = new Material[8];
-		for (int i = 0; i < 8; i++) mats[i] = new Material(new Shader("Diffuse")) { name = "m" + i };
-		go.AddComponent<MeshRenderer>().sharedMaterials = mats;
-		go.AddComponent<NumKey>();
-		GameObject uv = new GameObject("uv2");
-		uv.AddComponent<MeshRenderer>().sharedMaterial = mats[0];
-		uv.AddComponent<UVAnimation>().scrollSpeed = -0.5f;
-		GameObject kept = new GameObject("kept");
-		kept.AddComponent<NonDestroyObject>();
-		Play("frames 31");
-		Assert.StartsWith("m7", go.renderer.material.name);
-		Assert.Equal(-0.5f, uv.renderer.material.mainTextureOffset.x, 2);
-		Play("frames 31");
-		Assert.InRange(uv.renderer.material.mainTextureOffset.y, -0.05f, 0f);
+		Assert.Single(Host.SceneObjects(), g => g.name == "music");
+		Assert.True(Find("music").GetComponent<NonDestroyObject>());
+		Assert.DoesNotContain(Host.SceneObjects(), g => g.name == "IntroManager");
+		// A later load keeps it too and drops the Game scene's scenery.
+		Play("scene Title", "frames 2");
+		Assert.True(Find("music"));
+		Assert.DoesNotContain(Host.SceneObjects(), g => g.name == "numKey" || g.name == "water");
+	}
+
+	[Fact]
+	public void TheNumberBoardShowsTheEighthOfItsMaterials()
+	{
+		StartGame();
+		Assert.StartsWith("numKey7", Find("numKey").renderer.material.name);
+		Assert.Single(Find("numKey").renderer.sharedMaterials);
 		Find("rail0").GetComponent<Rail>().SetMaterial(0);
 		Assert.Equal("rail0", Find("rail0").renderer.material.name);
-		Play("scene Title", "frames 2");
-		Assert.True(kept);
-		Assert.False(go);
+	}
+
+	[Fact]
+	public void TheWaterScrollsDiagonallyAndWrapsPastMinusOne()
+	{
+		StartGame();
+		Material water = Find("water").renderer.material;
+		Assert.Equal(-0.5f, Find("water").GetComponent<UVAnimation>().scrollSpeed);
+		float previous = water.mainTextureOffset.x;
+		bool wrapped = false;
+		for (int i = 0; i < 75; i++)
+		{
+			Play("frames 1");
+			Vector2 now = water.mainTextureOffset;
+			Assert.Equal(now.x, now.y);
+			if (previous - 0.5f / 30f < -1f) { Assert.Equal(0f, now.x); wrapped = true; }
+			else Assert.Equal(previous - 0.5f / 30f, now.x, 4);
+			previous = now.x;
+		}
+		Assert.True(wrapped);
 	}
 
 	[Theory]
-	[InlineData(ShadowBase.ShadowType.EAlways, true, true)]
-	[InlineData(ShadowBase.ShadowType.ESky, false, true)]
-	[InlineData(ShadowBase.ShadowType.EGround, true, false)]
-	public void AShadowShowsByItsParentsHeight(ShadowBase.ShadowType type, bool onGround, bool inSky)
+	[InlineData("SkyShip", ShadowBase.ShadowType.ESky, false, true)]
+	[InlineData("Enemy", ShadowBase.ShadowType.EGround, true, false)]
+	public void AShadowShowsByItsParentsHeight(string prefab, ShadowBase.ShadowType type, bool onGround, bool inSky)
 	{
 		StartGame();
-		GameObject parent = new GameObject("flyer");
-		GameObject go = new GameObject("flyerShadow");
-		go.AddComponent<MeshRenderer>();
-		ShadowBase shadow = go.AddComponent<ShadowBase>();
-		shadow.m_parentObject = parent.transform;
-		shadow.m_shadowType = type;
-		parent.transform.position = new Vector3(1, 0, 5);
+		// The sky spawner's ship and the enemy spawner's enemy, spawned through the pool as the spawners do.
+		Transform source = prefab == "SkyShip"
+			? Find("SkyObjectSpawner").GetComponent<SkyObjectSpawner>().m_object
+			: Find("EnemySpawner").GetComponent<EnemySpawner>().m_objectPrefab[0];
+		Assert.Equal(prefab, source.name);
+		Transform parent = PoolManager.Spawn(source.gameObject).transform;
+		ShadowBase shadow = parent.GetComponentInChildren<ShadowBase>();
+		Assert.Equal(prefab + "Shadow", shadow.name);
+		Assert.Equal(type, shadow.m_shadowType);
+		Assert.Same(parent, shadow.m_parentObject);
+		parent.position = new Vector3(1, 0, 30);
 		Play("frames 2");
-		Assert.Equal(onGround, go.renderer.enabled);
-		parent.transform.position = new Vector3(2, 3, 6);
+		Assert.Equal(onGround, shadow.renderer.enabled);
+		if (onGround) Assert.Equal(new Vector3(parent.position.x, 0.03f, parent.position.z), shadow.transform.position);
+		parent.position = new Vector3(2, 3, 30);
 		Play("frames 2");
-		Assert.Equal(inSky, go.renderer.enabled);
-		if (inSky) Assert.Equal(new Vector3(2, 0.03f, 6), go.transform.position);
+		Assert.Equal(inSky, shadow.renderer.enabled);
+		if (inSky) Assert.Equal(new Vector3(parent.position.x, 0.03f, parent.position.z), shadow.transform.position);
 	}
 }
