@@ -64,6 +64,7 @@ public class Commands
 				GameObject child = Find(w[1]);
 				child.transform.parent.GetComponent<UICenterOnChild>().CenterOn(child.transform);
 				break;
+			case "leave": Host.SendToAll("OnApplicationPause", true); break;
 			case "show": Show(); break;
 			case "quit": return false;
 			default: m_out.WriteLine("unknown command: " + w[0]); break;

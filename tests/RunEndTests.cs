@@ -380,7 +380,7 @@ public class RunEndTests : GameTest
 	public void LeavingTheApplicationPausesTheRun()
 	{
 		StartRun(false);
-		Host.SendToAll("OnApplicationPause", true);
+		Play("leave");
 		Assert.True(Find("pause").active);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(MusicPlaying());

@@ -480,6 +480,7 @@ public class WorldTests : GameTest, System.IDisposable
 		StartGame();
 		Assert.StartsWith("numKey7", Find("numKey").renderer.material.name);
 		Assert.Single(Find("numKey").renderer.sharedMaterials);
+		// The rail picks its material by index the same way.
 		Find("rail0").GetComponent<Rail>().SetMaterial(0);
 		Assert.Equal("rail0", Find("rail0").renderer.material.name);
 	}
