@@ -25,6 +25,7 @@ public abstract class GameTest : IDisposable
 	{
 		Host.Reset();
 		ResetGameStatics();
+		UnityEngine.Random.seed = 12345;
 		Application.persistentDataPath = m_saveFolder;
 		Commands = new Commands(Output);
 	}
