@@ -62,10 +62,11 @@ namespace UnityEngine
 			try { builder(); }
 			finally { s_loading = false; }
 			foreach (GameObject go in s_objects.ToArray())
-				if (!before.Contains(go)) Wake(go);
+				if (!before.Contains(go)) Wake(go, true);
 		}
 
-		static void Wake(GameObject go)
+		/// <summary>Awake and OnEnable where due; on activation, clips and sounds that play on it start.</summary>
+		static void Wake(GameObject go, bool activated)
 		{
 			if (!go.active || go.m_isPrefab) return;
 			foreach (Component c in go.m_components.ToArray())
@@ -82,7 +83,7 @@ namespace UnityEngine
 					Call(mb, "OnEnable", null, false);
 				}
 			}
-			foreach (Component c in go.m_components.ToArray()) c.OnHostActivate();
+			if (activated) foreach (Component c in go.m_components.ToArray()) c.OnHostActivate();
 		}
 
 		static void Sleep(GameObject go)
@@ -106,14 +107,14 @@ namespace UnityEngine
 			if (go.m_active == value) return;
 			go.m_active = value;
 			if (!Live(go)) return;
-			if (value) Wake(go); else Sleep(go);
+			if (value) Wake(go, true); else Sleep(go);
 		}
 
 		internal static void EnabledChanged(Behaviour b)
 		{
 			MonoBehaviour mb = b as MonoBehaviour;
 			if (mb == null || b.m_gameObject == null || !Live(b.m_gameObject) || !b.m_gameObject.active) return;
-			if (b.enabled) Wake(b.m_gameObject);
+			if (b.enabled) Wake(b.m_gameObject, false);
 			else if (mb.m_enableSent)
 			{
 				mb.m_enableSent = false;
@@ -126,7 +127,11 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type);
 			c.m_gameObject = go;
 			go.m_components.Add(c);
-			if (Live(go) && go.active) Wake(go);
+			if (Live(go) && go.active)
+			{
+				Wake(go, false);
+				c.OnHostActivate();
+			}
 			return c;
 		}
 
@@ -196,7 +201,7 @@ namespace UnityEngine
 			copy.transform.localRotation = rotation ?? source.transform.rotation;
 			List<GameObject> all = Hierarchy(copy);
 			s_objects.AddRange(all);
-			if (!s_loading) foreach (GameObject g in all) Wake(g);
+			if (!s_loading) foreach (GameObject g in all) Wake(g, true);
 			return map[original];
 		}
 
