@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -26,6 +29,11 @@ public abstract class GameTest : IDisposable
 		Host.Reset();
 		ResetGameStatics();
 		UnityEngine.Random.seed = 12345;
+		// The game's own update server is not rebuilt: its requests go to a closed local port.
+		TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+		closed.Start();
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
+		closed.Stop();
 		Application.persistentDataPath = m_saveFolder;
 		Commands = new Commands(Output);
 	}
