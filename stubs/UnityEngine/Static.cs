@@ -141,14 +141,12 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>When set, log lines go to standard error; the engine's console is otherwise not shown.</summary>
-		public static bool Echo;
+		/// <summary>The engine console's last lines (not shown by the start).</summary>
 		public static readonly List<string> Lines = new List<string>();
 		static void Add(string line)
 		{
 			Lines.Add(line);
 			if (Lines.Count > 200) Lines.RemoveAt(0);
-			if (Echo) Console.Error.WriteLine(line);
 		}
 		public static void Log(object message) { Add(message + ""); }
 		public static void LogWarning(object message) { Add("warning: " + message); }
