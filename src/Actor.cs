@@ -9,7 +9,7 @@ using UnityEngine;
 public class Actor : MonoBehaviour
 {
 	/// <summary>
-	/// Found on first use; its AudioSource plays every one-shot sound, the player's as well.
+	/// Found on first use by Player.PlaySound; its AudioSource plays every one-shot sound.
 	/// </summary>
 	public static AudioListener m_listener;
 
@@ -280,20 +280,7 @@ public class Actor : MonoBehaviour
 
 	public void PlaySoundEffect()
 	{
-		if (m_sound == null)
-			return;
-
-		if (m_listener == null)
-			m_listener = FindObjectOfType(typeof(AudioListener)) as AudioListener;
-
-		if (m_listener != null)
-		{
-			AudioSource source = m_listener.audio;
-			if (source == null)
-				source = m_listener.gameObject.AddComponent<AudioSource>();
-
-			source.PlayOneShot(m_sound);
-		}
+		Player.PlaySound(m_sound);
 	}
 
 	/// <summary>

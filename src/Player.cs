@@ -2471,7 +2471,7 @@ public class Player : MonoBehaviour {
 	/// One-shot sounds play on the listener's AudioSource, which is created on first use. A null
 	/// clip, or no listener in the scene, plays nothing.
 	/// </summary>
-	private AudioSource PlaySound(AudioClip clip)
+	public static AudioSource PlaySound(AudioClip clip)
 	{
 		if(clip != null)
 		{
