@@ -95,6 +95,20 @@ public abstract class GameTest : IDisposable
 
 	protected static GameObject Find(string name) { return Commands.Find(name); }
 
+	/// <summary>The text of the label of that name.</summary>
+	protected static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
+
+	/// <summary>Frames until the condition holds (false if it never does within max frames).</summary>
+	protected bool PlayUntil(Func<bool> condition, int max)
+	{
+		for (int i = 0; i < max; i++)
+		{
+			if (condition()) return true;
+			Play("frames 1");
+		}
+		return condition();
+	}
+
 	public void Dispose()
 	{
 		Assert.Empty(Host.Errors);

@@ -72,7 +72,6 @@ public class MenuMainTests : GameTest, IDisposable
 		for (int i = 0; i < keyValues.Length; i += 2) PlayerPrefsEx.SetInt((string)keyValues[i], (int)keyValues[i + 1]);
 	}
 
-	static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
 	static bool Shown(string name) { return Find(name).active; }
 
 	/// <summary>A challenge run from the main menu (tutorial off), warping to the given start.</summary>

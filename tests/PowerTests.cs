@@ -41,18 +41,6 @@ public class PowerTests : GameTest
 	static Transform Camera { get { return GameObject.FindGameObjectWithTag("MainCamera").transform; } }
 	static string SpeedLine { get { return Find("Speedline").renderer.material.mainTexture.name; } }
 	static Renderer Skin { get { return GameObject.FindGameObjectWithTag("playerskin").renderer; } }
-	static string Label(string name) { return Find(name).GetComponent<UILabel>().text; }
-
-	/// <summary>Frames until the condition holds (false if it never does within max frames).</summary>
-	bool PlayUntil(Func<bool> condition, int max)
-	{
-		for (int i = 0; i < max; i++)
-		{
-			if (condition()) return true;
-			Play("frames 1");
-		}
-		return condition();
-	}
 
 	/// <summary>The skin blinks: over a few frames it is seen both hidden and shown.</summary>
 	bool Blinks()
@@ -201,7 +189,7 @@ public class PowerTests : GameTest
 		Play("click head500");
 		Assert.Equal(ItemState.E_FLY, GlobalData.m_itemState);
 		Assert.Equal(70f, GlobalData.m_speed);
-		Assert.Equal("START FROM 500m", Label("gameMessage"));
+		Assert.Equal("START FROM 500m", Text("gameMessage"));
 		Assert.Equal(0, GlobalStorage.m_itemHead500);
 
 		// 7 s of flight at 70 is under 500 m: still flying.
@@ -280,7 +268,7 @@ public class PowerTests : GameTest
 		GlobalData.m_feverStar = GlobalData.m_nextFeverStar - 1;
 		Play("send Player AddFeverCount 1", "frames 1");
 		Assert.Equal(StageType.E_FEVER, GlobalData.m_stageType);
-		Assert.Equal("Party Time!", Label("gameMessage"));
+		Assert.Equal("Party Time!", Text("gameMessage"));
 		Assert.Equal("multiplier_2", Find("multiNum").GetComponent<UISprite>().spriteName);
 		Assert.Equal(2, GlobalData.m_coinTimes);
 		Assert.Equal(150, GlobalData.m_nextFeverStar);
@@ -298,7 +286,6 @@ public class PowerTests : GameTest
 		Assert.Equal(0f, Player.transform.position.y);
 		Assert.Equal(speed, GlobalData.m_speed);
 	}
-
 
 	[Fact]
 	public void BossIsBeatenByDropsKnockedBackAndRaisesTheStage()
@@ -326,7 +313,7 @@ public class PowerTests : GameTest
 		Assert.True(Find("road1").active);
 		Assert.False(Find("road0").active);
 		Assert.Equal(Find("MainCamera").GetComponent<CameraWork>().m_backgroundColor[1].g, Camera.GetComponent<Camera>().backgroundColor.g);
-		Assert.Contains("Bonus", Label("subMessage"));
+		Assert.Contains("Bonus", Text("subMessage"));
 	}
 
 	// ---- rules ----
@@ -381,7 +368,7 @@ public class PowerTests : GameTest
 		Assert.Equal(1, GlobalData.m_stage);
 		Assert.Equal(0, GlobalData.m_totalBossClear);
 		Assert.True(Find("road1").active);
-		Assert.Equal("", Label("subMessage"));
+		Assert.Equal("", Text("subMessage"));
 		Play("frames 1");
 		Assert.False(Find("bossHP").active);
 	}
@@ -422,11 +409,11 @@ public class PowerTests : GameTest
 		Assert.Equal(achievement == 7, GlobalAchievement.m_bIsArchieved[7]);
 		if (lives <= 1)
 		{
-			Assert.Equal("Life Bonus !", Label("subMessage"));
+			Assert.Equal("Life Bonus !", Text("subMessage"));
 			Assert.Equal(before + 1, GlobalData.m_lives);
 		}
 		else
-			Assert.Contains("Bonus", Label("subMessage"));
+			Assert.Contains("Bonus", Text("subMessage"));
 	}
 
 	[Fact]

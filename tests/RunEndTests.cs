@@ -21,11 +21,8 @@ public class RunEndTests : GameTest
 	/// <summary>Runs frames until the condition holds (at most max frames).</summary>
 	void Until(Func<bool> condition, int max)
 	{
-		for (int i = 0; i < max && !condition(); i++) Play("frames 1");
-		Assert.True(condition());
+		Assert.True(PlayUntil(condition, max));
 	}
-
-	static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
 
 	/// <summary>Runs into a block put on the road just ahead, then waits out the 2 s of blinking after a hit.</summary>
 	void Hit()

@@ -5,7 +5,6 @@ using Xunit;
 /// <summary>The shop of the Game scene's main menu: tabs, upgrades, items, boxes, costumes and the cash shop.</summary>
 public class ShopTests : GameTest
 {
-	static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
 	static string SpriteName(string name) { return Find(name).GetComponent<UISprite>().spriteName; }
 
 	static readonly string[] Models = { "playerDino", "playerFox", "playerPanda", "playerMoose", "playerDino1",
