@@ -209,7 +209,11 @@ public class PowerTests : GameTest
 	public void InvincibleSpeedsUpMovesTheCameraBackAndSwapsTheMaterial()
 	{
 		StartChallenge();
+		// Off the middle lane the rig rolls, so the camera's way back goes through that rotation.
+		Play("send UIManager MoveRightDown", "frames 1", "send UIManager MoveRightUp", "frames 20");
+		Assert.True(Player.transform.position.x > 0.5f);
 		float speed = GlobalData.m_speed;
+		Vector3 camera = Camera.localPosition;
 		float cameraZ = Camera.position.z;
 		SpecialMovement(ItemState.E_INVINCIBLE);
 		float start = Time.time;
@@ -221,6 +225,7 @@ public class PowerTests : GameTest
 		Assert.Equal(ItemState.E_NONE, GlobalData.m_itemState);
 		Assert.Equal(speed, GlobalData.m_speed);
 		Assert.Equal(cameraZ, Camera.position.z, 3);
+		Assert.Equal(camera.z, Camera.localPosition.z, 3);
 		Assert.Equal("playerDino", Player.GetComponentInChildren<SkinnedMeshRenderer>().material.name);
 		Assert.Equal("speedline_normal", SpeedLine);
 		Assert.True(Blinks());

@@ -112,7 +112,11 @@ namespace UnityEngine
 		}
 		static float Wrap(float a) { return a < 0 ? a + 360f : a; }
 
-		public Quaternion Inverse() { return new Quaternion(-x, -y, -z, w); }
+		public Quaternion Inverse()
+		{
+			float n = x * x + y * y + z * z + w * w;
+			return new Quaternion(-x / n, -y / n, -z / n, w / n);
+		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{

@@ -106,7 +106,8 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string persistentDataPath = System.IO.Path.Combine(
-			Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "runner-save");
+			Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+				Environment.SpecialFolderOption.DoNotVerify), "runner-save");
 		public static int targetFrameRate = -1;
 		/// <summary>Addresses the game asked the system to open, in order.</summary>
 		public static readonly List<string> OpenedURLs = new List<string>();
