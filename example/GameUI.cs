@@ -124,6 +124,7 @@ public static partial class Scenes
 		UIGameHUD hud = root.AddComponent<UIGameHUD>();
 		RankManager ranks = root.AddComponent<RankManager>();
 		root.AddComponent<GoogleIABEventListener>();
+		root.AddComponent<FacebookEventListener>();
 		root.AddComponent<GameCenter>();
 		root.AddComponent<AdColonyManager>();
 

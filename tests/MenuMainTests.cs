@@ -254,6 +254,19 @@ public class MenuMainTests : GameTest, IDisposable
 		Assert.True(Shown("control"));
 	}
 
+	[Fact]
+	public void FacebookLoginWithTheUpdateServerAnsweringEndsWithTheLoginButtonBack()
+	{
+		Serve("1.0|up to date");
+		StartGame();
+		Play("frames 70", "click fbLoginButton");
+		WaitForWeb();
+		Assert.False(Shown("facebookLoadingScreen"));
+		Assert.True(Shown("fbLoginButton"));
+		Assert.StartsWith("Log in to Facebook", Text("fbLoginLabel"));
+		Assert.False(GlobalData.m_fbProcessing);
+	}
+
 	[Theory]
 	[InlineData(1, "buttonLoadGame", EStageState.E_TUTORIAL)]
 	[InlineData(0, "buttonLoadGame", EStageState.E_CHALLENGE)]

@@ -1,7 +1,8 @@
 // Plain stand-in for the Prime31 Facebook plug-in (Graph API client and Android session): there is
 // no session and no network here. Graph requests call back with an error (on the next frame, as
-// the plug-in's answers come later); posts, dialogs, logins and the app token request do nothing
-// more (the app token callback has no way to report an error, so it is never called).
+// the plug-in's answers come later), and so does a login, through FacebookManager.loginFailedEvent;
+// posts, dialogs and the app token request do nothing more (the app token callback has no way to
+// report an error, so it is never called).
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -89,6 +90,7 @@ public class FacebookAndroid
 	public static void loginWithReadPermissions(string[] permissions)
 	{
 		Debug.Log("FacebookAndroid login: sign-in is not available in this build");
+		PluginCallbacks.Post(delegate { FacebookManager.LoginFailed("sign-in is not available in this build"); });
 	}
 
 	public static void reauthorizeWithPublishPermissions(string[] permissions, FacebookSessionDefaultAudience audience)
