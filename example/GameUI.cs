@@ -126,7 +126,7 @@ public static partial class Scenes
 		root.AddComponent<GoogleIABEventListener>();
 		root.AddComponent<FacebookEventListener>();
 		root.AddComponent<GameCenter>();
-		root.AddComponent<AdColonyManager>();
+		Add<AdColonyManager>("AdColonyManager");
 
 		BuildUIManager(root, ui, menu, ranks, achievement, option);
 		BuildUIShop(root, ui, shop);
@@ -488,6 +488,7 @@ public static partial class Scenes
 		how.m_pageNumber = Label("pageNumber", how.m_howToPlay);
 		how.m_touchNext = Label("touchNext", how.m_howToPlay, "Touch to continue");
 		UiButton("buttonCloseHowToPlay", how.m_howToPlay, root, "CloseHowToPlay");
+		UiButton("buttonResetSavedData", how.m_howToPlay, root, "ResetSavedData");
 		UiHide(how.m_howToPlay);
 	}
 
@@ -558,7 +559,7 @@ public static partial class Scenes
 		hud.m_tutorialEndPopup = Make("tutorialEndPopup", root);
 		hud.m_tutorialEndPopup.AddComponent<NGUIObject>();
 		Label("tutorialEndLabel", hud.m_tutorialEndPopup, "Tutorial completed");
-		UiButton("buttonHideNGUIObject", hud.m_tutorialEndPopup, hud.m_tutorialEndPopup, "HideNGUIObject", "btn_ok");
+		UiButton("buttonTutorialEndOk", hud.m_tutorialEndPopup, root, "GameOverMenu", "btn_ok");
 
 		// Boosters offered at the start of a challenge run.
 		hud.m_boosterItems = Make("boosterItems", root);
@@ -644,7 +645,6 @@ public static partial class Scenes
 				if (player.m_uiHUD == null) player.m_uiHUD = hud;
 				if (player.m_uiShop == null) player.m_uiShop = root.GetComponent<UIShop>();
 				if (player.m_rankManager == null) player.m_rankManager = root.GetComponent<RankManager>();
-				if (player.m_adcolonyManager == null) player.m_adcolonyManager = root.GetComponent<AdColonyManager>();
 			}
 		}
 	}

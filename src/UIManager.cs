@@ -778,6 +778,12 @@ UIDraggablePanel panel = m_statPanel.GetComponentInChildren<UIDraggablePanel>();
 		} else {
 			NGUITools.SetActive(m_tagLongDistance[index].gameObject, false);
 		}
+
+		if (m_isMostStars) {
+			NGUITools.SetActive(m_tagMostStars[index].gameObject, true);
+		} else {
+			NGUITools.SetActive(m_tagMostStars[index].gameObject, false);
+		}
 	}
 
 	public void SetGameOverNewAchievement(bool isGameOver) {

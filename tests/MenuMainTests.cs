@@ -401,7 +401,7 @@ public class MenuMainTests : GameTest, IDisposable
 	{
 		Saved("Star", 900);
 		StartGame();
-		Play("send UIManager ResetSavedData");
+		Play("click how", "click buttonResetSavedData");
 		Restart();
 		StartGame();
 		Assert.Equal("@ 0", Text("mainmenu_star"));

@@ -103,6 +103,16 @@ public class RunEndTests : GameTest
 		Assert.Equal(0, PlayerPrefsEx.GetInt("Tutorial", 1));
 		Play("frames 80");
 		Assert.True(Find("tutorialEndPopup").active);
+
+		// Its OK leads to the main menu, whose start button now begins a normal run.
+		Play("click buttonTutorialEndOk", "frames 2");
+		Assert.False(Find("tutorialEndPopup").active);
+		Assert.True(Find("mainmenu").active);
+		Assert.True(Find("buttonLoadGame").active);
+		Assert.False(Find("startButtonLabel").active);
+		Play("click buttonLoadGame", "frames 92");
+		Assert.True(GlobalData.m_isPlaying);
+		Assert.Equal(EStageState.E_CHALLENGE, GlobalStage.m_stageState);
 	}
 
 	[Fact]
@@ -327,6 +337,21 @@ public class RunEndTests : GameTest
 		Assert.Equal(button == "buttonGameOverRetry", GlobalData.m_isPlaying && GlobalData.m_lives == 3);
 		Assert.Equal(button == "buttonGameOverShop", Find("shop").active);
 		Assert.Equal(button == "buttonGameOverMenu", Find("mainmenu").active);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TheMostStarsTagShowsOnlyWhenTheRunBeatsTheSavedMostStars(bool beaten)
+	{
+		StartRun(false);
+		GlobalStorage.m_highScore = 10000000;
+		GlobalStorage.m_mostStars = beaten ? 0 : 100000;
+		GlobalData.m_starCount = 3;
+		HitUntilDead();
+		Play("frames 62", "click buttonRebirthNo", "frames 46");
+		Assert.True(Find("gameOver").active);
+		Assert.Equal(beaten, Find("tagMostStars0").active);
 	}
 
 	[Fact]

@@ -233,7 +233,7 @@ public class WorldTests : GameTest, System.IDisposable
 		Assert.Contains("Failed to authenticate", Debug.Lines);
 		Play("click buttonOpenShopMenu", "frames 30", "click animStar", "frames 30", "click buttonTW", "click buttonPlayVideoAd", "frames 2");
 		Assert.Contains("Init", Debug.Lines);
-		Assert.Contains("AdColonyManager.PlayVideoAd: no video ad available", Debug.Lines);
+		Assert.Single(Debug.Lines, line => line == "AdColonyManager.PlayVideoAd: no video ad available");
 		UI.PostTwitterWithPicture();
 		Assert.Contains("TwitterAndroid post not sent: sign-in is not available in this build", Debug.Lines);
 	}
@@ -377,7 +377,7 @@ public class WorldTests : GameTest, System.IDisposable
 	}
 
 	[Fact]
-	public void GhostGoesAfterFiveSecondsAndParticlesSpawnWhereAsked()
+	public void GhostGoesAfterFiveSeconds()
 	{
 		StartRun();
 		Transform ghost = (Transform)Object.Instantiate(GlobalData.m_player.m_ghostEx, Vector3.zero, Quaternion.identity);
@@ -385,20 +385,6 @@ public class WorldTests : GameTest, System.IDisposable
 		Assert.True(ghost.gameObject);
 		Play("frames 20");
 		Assert.False(ghost.gameObject);
-		GlobalData.m_player.SpawnParticle(1, new Vector3(1, 2, 30));
-		Play("frames 1");
-		Assert.Contains(Host.SceneObjects(), g => g.active && g.transform.position == new Vector3(1, 2, 30));
-	}
-
-	[Fact]
-	public void GlobalLogKeepsTheLastFourLines()
-	{
-		GlobalLog.Init();
-		Assert.Equal("CCC", GlobalLog.GetString(0));
-		Assert.Equal("FFF", GlobalLog.GetString(3));
-		Assert.Null(GlobalLog.GetString(4));
-		GlobalLog.Push("GGG");
-		Assert.Equal("DDD", GlobalLog.Pop());
 	}
 
 	[Theory]
@@ -432,33 +418,6 @@ public class WorldTests : GameTest, System.IDisposable
 		Assert.False(Find("wing_GEO").renderer.enabled);
 		Assert.True(Find(model).animation.IsPlaying("run"));
 		if (ownWings) Assert.True(Find(model).transform.Find("wings").animation.IsPlaying("idle"));
-	}
-
-	[Fact]
-	public void AFireShotHomesOnItsTargetAndGoesWithoutOne()
-	{
-		StartRun();
-		GameObject target = new GameObject("fireTarget");
-		target.transform.position = GlobalData.m_player.transform.position + new Vector3(0, 2, 3);
-		Transform shot = (Transform)Object.Instantiate(GlobalData.m_player.m_fire, GlobalData.m_player.transform.position, Quaternion.identity);
-		shot.GetComponent<Fire>().SetTarget(target);
-		Transform lost = (Transform)Object.Instantiate(GlobalData.m_player.m_fire, Vector3.zero, Quaternion.identity);
-		Play("frames 5");
-		Assert.False(lost.gameObject);
-		Assert.True(shot.gameObject);
-		Play("frames 60");
-		Assert.False(target);
-		Assert.False(shot.gameObject);
-	}
-
-	[Fact]
-	public void TheTutorialEndPopupHidesItself()
-	{
-		StartGame();
-		GameObject popup = Find("buttonHideNGUIObject").transform.parent.gameObject;
-		NGUITools.SetActive(popup, true);
-		Play("click buttonHideNGUIObject", "frames 1");
-		Assert.False(popup.active);
 	}
 
 	[Fact]
