@@ -234,7 +234,7 @@ public static partial class Scenes
 		shadowBase.m_isParentPlayer = true;
 		shadowBase.m_shadowType = ShadowBase.ShadowType.EAlways;
 
-		// A number board by the menu stage: its renderer holds eight materials, NumKey shows one.
+		// A number board by the menu stage: its renderer holds eight materials, NumKey shows the one of its number.
 		GameObject numKey = Make("numKey");
 		numKey.transform.position = new Vector3(-101.5f, 1.5f, 1f);
 		numKey.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { Mat("numKey0"), Mat("numKey1"), Mat("numKey2"), Mat("numKey3"), Mat("numKey4"), Mat("numKey5"), Mat("numKey6"), Mat("numKey7") };

@@ -7,8 +7,6 @@ public class NumKey : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Overrides the Inspector value, so the renderer needs at least eight materials.
-		m_number = 7;
 		renderer.material = renderer.materials[m_number];
 	}
 	

@@ -1078,9 +1078,11 @@ public class Player : MonoBehaviour {
 				|| other.tag == "breakable")
 					return;
 				
-				// A helmet absorbs a hit only while sliding. Both the per-run count and the saved
-				// inventory must be positive, and both are decremented and saved.
-				if(GlobalStorage.m_itemHelmet > 0 && m_helmetCount > 0)
+				// A helmet absorbs a hit only while sliding, and only when it would otherwise have
+				// caused damage. Both the per-run count and the saved inventory must be positive,
+				// and both are decremented and saved.
+				if(GlobalStorage.m_itemHelmet > 0 && m_helmetCount > 0
+				&& GlobalData.m_itemState == ItemState.E_NONE && m_playerState == PlayerState.E_NORMAL)
 				{
 					m_helmetCount--;
 					GlobalStorage.m_itemHelmet--;

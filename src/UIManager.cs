@@ -1452,7 +1452,9 @@ FacebookAndroid.logout();
 		
 		GlobalSNS.m_userID = dict["id"].ToString();
 		GlobalSNS.m_name = dict["name"].ToString();
-		GlobalSNS.m_userName = dict["username"].ToString();
+		if (dict.Contains("username")) {
+			GlobalSNS.m_userName = dict["username"].ToString();
+		}
 
 		Debug.Log( "me Graph Request finished: " + GlobalSNS.m_userID );
 
@@ -1707,6 +1709,7 @@ Facebook.instance.graphRequest(url, Prime31.HTTPVerb.GET, FacebookAppRequestRece
 		}
 		
 		if (result == null) {
+			Invoke("FacebookCheckDone", 2.0f);
 			return;
 		}
 		
@@ -2169,8 +2172,12 @@ Facebook.instance.postMessageWithLinkAndLinkToImage("Play DinoBoy Rush on Androi
 		InitInternet();
 	} else {
 		string[] str = www.text.Split('|');
-		float version = System.Convert.ToSingle(str[0], System.Globalization.CultureInfo.InvariantCulture);
-		string desc = str[1];
+		float version = 0f;
+		string desc = string.Empty;
+		// An answer that is not VERSION|TEXT, such as a network's sign-in page, counts as no update.
+		if (str.Length > 1 && float.TryParse(str[0], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out version)) {
+			desc = str[1];
+		}
 
 
 

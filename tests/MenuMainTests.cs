@@ -226,6 +226,7 @@ public class MenuMainTests : GameTest, IDisposable
 	[InlineData("2.0|Faster runs", "popUpYes")]
 	[InlineData("2.0|Faster runs", "popUpNo")]
 	[InlineData("1.0|Nothing new", null)]
+	[InlineData("<html>Sign in to this network</html>", null)]
 	public void TheUpdateServerAnswerDecidesThePopUp(string answer, string button)
 	{
 		Serve(answer);

@@ -115,12 +115,17 @@ public class MenuTests : GameTest
 		Assert.Equal(fadesOut, fadeState.ToString() == "E_FADEOUT");
 	}
 
-	[Fact]
-	public void GameMenuReleaseEndingADragOverAModeStartsNothing()
+	[Theory]
+	[InlineData("GameMenu", "BEGINNER", 640, 396)]
+	[InlineData("Shop", "Glasses X 0 (500Stars)", 1000, 540)]
+	public void AReleaseEndingADragOverAButtonPressesNothing(string scene, string button, int x, int y)
 	{
-		Play("scene GameMenu", "frames 10", "drag 1200 396 640 396", "frames 2");
-		Assert.True(Button("BEGINNER").Contains(new Vector2(640, 720 - 396)));
-		Assert.Equal("GameMenu", Application.loadedLevelName);
+		Play("scene " + scene, "frames 10");
+		GlobalStorage.m_star = 1000;
+		Play("drag 1200 " + y + " " + x + " " + y, "frames 2");
+		Assert.True(Button(button).Contains(new Vector2(x, 720 - y)));
+		Assert.Equal(scene, Application.loadedLevelName);
+		Assert.Equal(1000, GlobalStorage.m_star);
 	}
 
 	[Theory]

@@ -275,6 +275,7 @@ public class RunTests : GameTest
 	public void AnObstacleHitCostsALifeBlinksPunchesAndSetsTheTimeMachine()
 	{
 		OpenMenu();
+		GlobalStorage.m_itemHelmet = 1;
 		StartRun();
 		Transform camera = Find("MainCamera").transform;
 		Quaternion rest = camera.localRotation;
@@ -290,7 +291,7 @@ public class RunTests : GameTest
 		Assert.Equal(warp, PlayerPrefsEx.GetInt("WarpDistance", -1));
 		Assert.Equal("Time Machine set\n" + warp + "m", Message);
 
-		// Blinking for 2 s, when nothing hurts.
+		// Blinking for 2 s, when nothing hurts and a slide into a big block uses up no helmet.
 		HashSet<bool> shown = new HashSet<bool>();
 		for (int i = 0; i < 8; i++) { Play("frames 1"); shown.Add(Find("skin").renderer.enabled); }
 		Assert.Equal(2, shown.Count);
@@ -298,6 +299,12 @@ public class RunTests : GameTest
 		Play("frames 10");
 		Assert.Equal(2, GlobalData.m_lives);
 		Assert.True(camera.localRotation.Equals(rest));
+		Play("send UIManager SlideDown", "frames 1", "send UIManager SlideUp");
+		Place(Obstacles[BigBlock], 0, 3);
+		Play("frames 10");
+		Assert.Equal(2, GlobalData.m_lives);
+		Assert.Equal(1, GlobalStorage.m_itemHelmet);
+		Assert.Equal(-1, PlayerPrefsEx.GetInt("ItemHelmet", -1));
 
 		// After it, a hit costs a life again; only the run's first hit set the checkpoint.
 		Play("frames 40");

@@ -434,10 +434,11 @@ public class WorldTests : GameTest, System.IDisposable
 	}
 
 	[Fact]
-	public void TheNumberBoardShowsTheEighthOfItsMaterials()
+	public void TheNumberBoardShowsTheMaterialOfItsNumber()
 	{
 		StartGame();
-		Assert.StartsWith("numKey7", Find("numKey").renderer.material.name);
+		Assert.Equal(0, Find("numKey").GetComponent<NumKey>().m_number);
+		Assert.StartsWith("numKey0", Find("numKey").renderer.material.name);
 		Assert.Single(Find("numKey").renderer.sharedMaterials);
 		// The rail picks its material by index the same way.
 		Find("rail0").GetComponent<Rail>().SetMaterial(0);
