@@ -117,7 +117,7 @@ public class Boss : MonoBehaviour {
 				Transform trans = PoolManager.Spawn(m_FireObject[rnd].gameObject).transform;
 				int x = (int)spawnPosition.x;
 				
-				if (x > 0)
+				if (spawnPosition.x < 0)
 				{
 					if (spawnPosition.x - x < -0.5f)
 						x -= 1;

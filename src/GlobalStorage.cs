@@ -299,7 +299,7 @@ public class GlobalStorage  {
                 PlayerPrefsEx.SetInt("HighScore", m_highScore);
             }
             highScore = score;
-            GlobalData.m_player.m_uiManager.m_isHighScore = true;
+            if (GlobalData.m_player != null) GlobalData.m_player.m_uiManager.m_isHighScore = true;
             Debug.Log("if (m_highScore < score) ");
         }
        
@@ -309,7 +309,7 @@ public class GlobalStorage  {
             PlayerPrefsEx.SetInt("MaxDistance", m_maxDistance);
 
             longDistance = distance;
-            GlobalData.m_player.m_uiManager.m_isLongDistance = true;
+            if (GlobalData.m_player != null) GlobalData.m_player.m_uiManager.m_isLongDistance = true;
         }
         if (m_mostStars < star)
         {
@@ -317,7 +317,7 @@ public class GlobalStorage  {
             PlayerPrefsEx.SetInt("MostStars", m_mostStars);
 
             mostStars = star;
-            GlobalData.m_player.m_uiManager.m_isMostStars = true;
+            if (GlobalData.m_player != null) GlobalData.m_player.m_uiManager.m_isMostStars = true;
         }
 
         m_totalPlay++;

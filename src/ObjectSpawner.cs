@@ -195,6 +195,7 @@ public class ObjectSpawner : Spawner
 		if (m_isBossStagePrev) 
 		{
 			Reset();
+			m_lastSpawnTime = Time.time;
 
 			if (GlobalStage.m_stageState == EStageState.E_CHALLENGE)
 			{
@@ -255,12 +256,12 @@ public class ObjectSpawner : Spawner
 		if (m_lastSpawnTime + m_spawnInterval
 			< Time.time) 
 		{
+			m_lastSpawnTime = Time.time;
 			if (GlobalData.m_stageType == StageType.E_NORMAL 
 			    || GlobalData.m_stageType == StageType.E_BOSS) 
 			{
 				SpawnObject ();
 			}
-			m_lastSpawnTime = Time.time;
 		}
 		
 		if (m_lastSpawnTimeEx + m_spawnExInterval < Time.time) 

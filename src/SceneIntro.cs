@@ -72,9 +72,9 @@ public class SceneIntro : MonoBehaviour
 			Debug.Log("### " + this.name + ":Update() 1");
 			// start intro
 			if (!m_intro.animation.isPlaying) {
-				// m_step is still 1 afterwards, so this is called again on every frame after the
-				// animation ends.
+				// Back to waiting for a fade callback, so the fade-out starts once.
 				BeginFadeOutIntro();
+				m_step = 0;
 			}
 			
 		}

@@ -42,10 +42,8 @@ public class SkyObjectSpawner : MonoBehaviour
 	
 	void SpawnObject()
 	{
-		// Lane comes from the frame time in milliseconds modulo 5, so it is 0..4; e.g. a 16 ms
-		// frame gives lane 1.
-		int deltaTime = (int)(Time.deltaTime * 1000);
-		int posx = deltaTime % 5;
+		// A random lane 0..4; the int Range excludes its maximum.
+		int posx = Random.Range(0, 5);
 		
 		Vector3 pos = this.transform.position;
 		// Offsets the spawn x by -2..+2 units around the spawner, one unit per lane.
@@ -55,7 +53,7 @@ public class SkyObjectSpawner : MonoBehaviour
 		trans.position = pos;
 		trans.rotation = this.transform.rotation;
 		
-		// Queues exist only for keys 0..4, which the modulo always lands in.
+		// Queues exist only for keys 0..4, which the Range always lands in.
 		Queue<Transform> queue = m_objectDic[posx];
 		queue.Enqueue(trans);
 	}

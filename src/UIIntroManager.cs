@@ -74,7 +74,7 @@ public class UIIntroManager : MonoBehaviour {
 				// Drops volume 0.5 per second, so full volume reaches silence in about 2 seconds,
 				// matching the overlay fade.
 				m_soundIntro.volume -= Time.deltaTime * 0.5f;
-				if(m_soundIntro.volume < 0.0f)
+				if(m_soundIntro.volume <= 0.0f)
 				{
 					m_soundIntro.volume = 0.0f;
 					m_soundIntro.Stop();
