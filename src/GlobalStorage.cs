@@ -253,6 +253,8 @@ public class GlobalStorage  {
     {
         for (int i = 0; i < GlobalAchievement.m_newArchieved.Count; ++i)
         {
+            // One already saved was rewarded when it was saved.
+            if (PlayerPrefsEx.GetInt("A" + GlobalAchievement.m_newArchieved[i], 0) == 1) continue;
             PlayerPrefsEx.SetInt("A" + GlobalAchievement.m_newArchieved[i], 1);
             m_egg += GlobalAchievement.m_AchivementEgg[(int)GlobalAchievement.m_newArchieved[i]];
         }

@@ -2983,6 +2983,7 @@ public class Player : MonoBehaviour {
 		
 		GlobalActorList.ExplodeAll();
 		Time.timeScale			 = 1f;
+		m_usingSandWatch		 = false;
 		
 	}
 

@@ -715,6 +715,7 @@ UIDraggablePanel panel = m_statPanel.GetComponentInChildren<UIDraggablePanel>();
 
 	public void GameOverRetry() {
 		NGUITools.SetActive(m_gameOver, false);
+		m_warpMode = false;
 		GlobalData.m_player.RestartGame();
 		if (m_currentBGM != null) {
 			if (m_currentBGM.isPlaying) {
@@ -849,6 +850,7 @@ UIDraggablePanel panel = m_statPanel.GetComponentInChildren<UIDraggablePanel>();
 
 	public void GameClearRetry() {
 		NGUITools.SetActive(m_gameClear, false);
+		m_warpMode = false;
 		GlobalData.m_player.RestartGame();
 		if (m_currentBGM != null) {
 			if (m_currentBGM.isPlaying) {
@@ -1015,6 +1017,7 @@ UIDraggablePanel panel = m_statPanel.GetComponentInChildren<UIDraggablePanel>();
 	}
 	void PauseRetry() {
 		SetActivePause(false);
+		m_warpMode = false;
 		GlobalData.m_player.RestartGame();
 		if (m_currentBGM != null) {
 			m_currentBGM.Stop();

@@ -201,6 +201,12 @@ public class MenuMainTests : GameTest, IDisposable
 		LoseTheRun();
 		Assert.Equal("None", Text("newAchievement0"));
 		Assert.Equal(5, PlayerPrefsEx.GetInt("Egg", 0));
+
+		// Retry starts a run from 0 m, whose first hit past the checkpoint moves it.
+		Play("click buttonGameOverRetry", "frames 4");
+		GlobalData.m_distance = 1500;
+		LoseTheRun();
+		Assert.InRange(PlayerPrefsEx.GetInt("WarpDistance", 0), 1500, 1510);
 	}
 
 	[Fact]

@@ -319,6 +319,25 @@ public class RunEndTests : GameTest
 		Assert.Equal(0, GlobalData.m_lives);
 	}
 
+	[Fact]
+	public void ARevivalDuringASandWatchEndsItAndTheRunGoesOnAtFullSpeed()
+	{
+		StartRun(false);
+		GlobalStorage.m_egg = 5;
+		Transform watch = PoolManager.Spawn(GlobalData.m_objectSpawner.m_specialItemPrefab[2].gameObject).transform;
+		watch.position = GlobalData.m_player.transform.position + new Vector3(0, 0, 1.5f);
+		Play("frames 5");
+		Assert.Equal(0.5f, Time.timeScale);
+		GlobalData.m_lives = 1;
+		Hit();
+		Until(() => Find("rebirth").active, 150);
+		Play("click buttonRebirthOK", "frames 1");
+		Assert.Equal(1f, Time.timeScale);
+		Play("frames 200");
+		Assert.True(GlobalData.m_isPlaying);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
 	[Theory]
 	[InlineData("buttonGameOverRetry")]
 	[InlineData("buttonGameOverShop")]

@@ -97,7 +97,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void UpgradingTheLastOfTheFiveActionsEarnsAchievement11()
 	{
-		OpenShop(1200, 0);
+		OpenShop(1200 + 1200, 0);
 		GlobalStorage.m_x2Level = GlobalStorage.m_flyLevel = GlobalStorage.m_fireLevel = GlobalStorage.m_invincibleLevel = 2;
 		Play("click buttonMagnet", "frames 1");
 		Assert.False(GlobalAchievement.IsArchieved(11));
@@ -106,6 +106,10 @@ public class ShopTests : GameTest
 		Assert.True(GlobalAchievement.IsArchieved(11));
 		Assert.Equal(GlobalAchievement.m_AchivementEgg[11], GlobalStorage.m_egg);
 		Assert.Equal(1, PlayerPrefsEx.GetInt("A11", 0));
+		// A later upgrade pays it no second time.
+		Play("click buttonX2", "frames 1");
+		Assert.Equal(3, GlobalStorage.m_x2Level);
+		Assert.Equal(GlobalAchievement.m_AchivementEgg[11], GlobalStorage.m_egg);
 	}
 
 	[Fact]
