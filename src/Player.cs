@@ -523,7 +523,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	void UpdateTimer()
 	{
-		if((int)GetItemState() != (int)ItemState.E_NONE) // If player is in a special state, don't let him be shooted.
+		if(GetItemState() != ItemState.E_NONE) // If player is in a special state, don't let him be shooted.
 			return;
 		
 		if(GlobalData.m_gameOver)
@@ -1268,7 +1268,7 @@ public class Player : MonoBehaviour {
 	
 	void UpdateItemState()
 	{
-		if((int)GlobalData.m_itemState == (int)ItemState.E_NONE)
+		if(GlobalData.m_itemState == ItemState.E_NONE)
 			return; 
 
 		if(GlobalData.m_itemState == ItemState.E_FIRE)
@@ -1344,7 +1344,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	private void StartItemState(ItemState state)
 	{		
-		if((int)GlobalData.m_itemState != (int)ItemState.E_NONE)
+		if(GlobalData.m_itemState != ItemState.E_NONE)
 		{			
 			EndItemState();
 		}
