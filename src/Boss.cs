@@ -305,11 +305,11 @@ public class Boss : MonoBehaviour {
 			// none.
 			if (GetBossTime () <= 10.0f)
 			{
-				GlobalAchievement.AchievementSuccess(7);
+				GlobalAchievement.AchievementSuccess((int)EArchievement.Boss10);
 			}
 			else if (GetBossTime () <= 20.0f)
 			{
-				GlobalAchievement.AchievementSuccess(6);
+				GlobalAchievement.AchievementSuccess((int)EArchievement.Boss20);
 			}
 			
 			if (GlobalData.m_lives <= 1)

@@ -15,7 +15,7 @@ public class GlobalAchievement{
 	/// Index i of m_bIsArchieved, m_ArchieveName, m_ArchievementID and m_AchivementEgg all describe
 	/// the same achievement, and the loops here assume 13 entries, so keep all four in step.
 	/// </summary>
-	public static bool[] m_bIsArchieved = new bool[13];
+	public static bool[] m_bIsArchieved = new bool[(int)EArchievement.EMAX];
 	public static ArrayList m_newArchieved = new ArrayList();
 	public static ArrayList m_ArchieveName = new ArrayList();
 	private static ArrayList m_ArchievementID = new ArrayList();	
@@ -67,7 +67,7 @@ public class GlobalAchievement{
 		
 		// Reads m_ArchieveName by index, so Init must have run first. Each line gets a colour tag
 		// chosen by its achieved flag and is closed with [-].
-		for(int i=0; i<13; i++){
+		for(int i=0; i<(int)EArchievement.EMAX; i++){
 			if(m_bIsArchieved[i]){
 				str += "[C6841C]";
 			}else{
@@ -108,23 +108,23 @@ public class GlobalAchievement{
 		// Only indices 1 to 5 are judged from run stats here. Every other index returns false and
 		// is unlocked only through AchievementSuccess. Thresholds are inclusive, so a distance of
 		// exactly 1000 counts.
-		if(index == 1){
+		if(index == (int)EArchievement.Run1000){
 			if(GlobalData.m_distance >= 1000)
 				return true;
 			return false;
-		}else if(index == 2){
+		}else if(index == (int)EArchievement.Run2000){
 			if(GlobalData.m_distance >= 2000)
 				return true;
 			return false;
-		}else if(index == 3){
+		}else if(index == (int)EArchievement.Run3000){
 			if(GlobalData.m_distance >= 3000)
 				return true;
 			return false;
-		}else if(index == 4){
+		}else if(index == (int)EArchievement.Score50000){
 			if(GlobalData.m_totalScore >= 50000)
 				return true;
 			return false;
-		}else if(index == 5){
+		}else if(index == (int)EArchievement.Score100000){
 			if(GlobalData.m_totalScore >= 100000)
 				return true;
 			return false;
@@ -137,7 +137,7 @@ public class GlobalAchievement{
 	/// Updates the achieved.
 	/// </summary>
 	public static void UpdateAchievement(){
-		for(int i=0; i<13; i++){			
+		for(int i=0; i<(int)EArchievement.EMAX; i++){			
 			// Testing the flag first means an achievement is queued into m_newArchieved at most
 			// once while its flag stays set.
 			if(!m_bIsArchieved[i] && CheckArchieved(i)){
@@ -171,7 +171,7 @@ public class GlobalAchievement{
 		Debug.Log ("*** InitialReport()");
 		
 		//이미 성취한 업적을 보고한다.
-		for(int i=0; i<13; i++){
+		for(int i=0; i<(int)EArchievement.EMAX; i++){
 			Debug.Log(" i: " + i);
 			Debug.Log("*** m_bIsArchieved[] " + i + " : " + m_bIsArchieved[i]);
 			

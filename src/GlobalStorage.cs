@@ -168,7 +168,7 @@ public class GlobalStorage  {
 
         // Achievement flags are stored as "A0" to "A12"; this loop assumes GlobalAchievement
         // arrays hold at least 13 entries.
-        for (int i = 0; i < 13; ++i)
+        for (int i = 0; i < (int)EArchievement.EMAX; ++i)
         {
             int archieved = PlayerPrefsEx.GetInt("A" + i, 0);
             bool isArchieved = false;
@@ -364,13 +364,13 @@ public class GlobalStorage  {
             // magnet and sandwatch above level 1 earns achievement 11.
             if (m_x2Level > 5)
             {
-                GlobalAchievement.AchievementSuccess(12);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.FullyUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
 
             if (m_x2Level > 1 && m_flyLevel > 1 && m_fireLevel > 1 && m_invincibleLevel> 1 && m_minStarLevel > 1)
             {
-                GlobalAchievement.AchievementSuccess(11);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.AllUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
             return true;
@@ -392,13 +392,13 @@ public class GlobalStorage  {
 
             if (m_flyLevel > 5)
             {
-                GlobalAchievement.AchievementSuccess(12);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.FullyUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
 
             if (m_x2Level > 1 && m_flyLevel > 1 && m_fireLevel > 1 && m_invincibleLevel> 1 && m_minStarLevel > 1)
             {
-                GlobalAchievement.AchievementSuccess(11);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.AllUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
 
@@ -421,13 +421,13 @@ public class GlobalStorage  {
 
             if (m_invincibleLevel > 5)
             {
-                GlobalAchievement.AchievementSuccess(12);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.FullyUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
 
             if (m_x2Level > 1 && m_flyLevel > 1 && m_fireLevel > 1 && m_invincibleLevel > 1 && m_minStarLevel > 1)
             {
-                GlobalAchievement.AchievementSuccess(11);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.AllUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
 
@@ -450,13 +450,13 @@ public class GlobalStorage  {
 
             if (m_fireLevel > 5)
             {
-                GlobalAchievement.AchievementSuccess(12);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.FullyUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
 
             if (m_x2Level > 1 && m_flyLevel > 1 && m_fireLevel > 1 && m_invincibleLevel> 1 && m_minStarLevel > 1)
             {
-                GlobalAchievement.AchievementSuccess(11);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.AllUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
             return true;
@@ -481,13 +481,13 @@ public class GlobalStorage  {
 
             if (m_minStarLevel > 5)
             {
-                GlobalAchievement.AchievementSuccess(12);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.FullyUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
 
             if (m_x2Level > 1 && m_flyLevel > 1 && m_fireLevel > 1 && m_invincibleLevel> 1 && m_minStarLevel > 1)
             {
-                GlobalAchievement.AchievementSuccess(11);
+                GlobalAchievement.AchievementSuccess((int)EArchievement.AllUpgraded);
                 SaveAchievement(0, 0, 0, 0);
             }
             return true;
@@ -932,7 +932,7 @@ public class GlobalStorage  {
     {
         if (m_tutorialON == 1)
         {
-            GlobalAchievement.AchievementSuccess(0);
+            GlobalAchievement.AchievementSuccess((int)EArchievement.ClearTutorial);
             m_tutorialON = 0;
             PlayerPrefsEx.SetInt("Tutorial", m_tutorialON);
             PlayerPrefsEx.Save();

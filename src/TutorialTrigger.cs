@@ -95,7 +95,7 @@ public class TutorialTrigger : MonoBehaviour
 			GlobalData.m_passTutorial = true;
 			
 			// 튜토리얼 성공
-			GlobalAchievement.AchievementSuccess(0);
+			GlobalAchievement.AchievementSuccess((int)EArchievement.ClearTutorial);
 
 			GlobalData.m_player.m_uiHUD.StartTutorialCompleted();
 			

@@ -13,7 +13,7 @@ public class UIAchievement : MonoBehaviour
 	void UpdateMedal()
 	{
 		// 메달 획득 여부 갱신
-		for (int i=0; i<13; i++) 
+		for (int i=0; i<(int)EArchievement.EMAX; i++) 
 		{
 			bool flag = GlobalAchievement.IsArchieved(i);
 			if(flag)
