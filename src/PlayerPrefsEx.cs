@@ -13,10 +13,10 @@ public class PlayerPrefsEx
 		PlayerPrefsEx.SetInt("intqwer", 777);
 		PlayerPrefsEx.SetFloat("float", 1.23f);
 		
-		float aasdaf = PlayerPrefsEx.GetFloat("float", 0.0f);
+		float savedFloat = PlayerPrefsEx.GetFloat("float", 0.0f);
 		
-		int mmm=PlayerPrefsEx.GetInt("intqwer", 0);
-		int mmasdm=PlayerPrefsEx.GetInt("asd", 7);
+		int savedInt=PlayerPrefsEx.GetInt("intqwer", 0);
+		int unsavedInt=PlayerPrefsEx.GetInt("asd", 7);
 	}
 
 	public static void Save()
