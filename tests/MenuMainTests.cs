@@ -92,8 +92,6 @@ public class MenuMainTests : GameTest, IDisposable
 		Play("frames 80", "click buttonRebirthNo", "frames 50");
 	}
 
-	// ---- one test a job ----
-
 	[Fact]
 	public void MainMenuShowsTheSavedCountsAndWithoutTheUpdateServerAsksForTheControls()
 	{
@@ -225,8 +223,6 @@ public class MenuMainTests : GameTest, IDisposable
 		Assert.False(Shown("startButtonLabel"));
 		Assert.True(AudioListener.pause);
 	}
-
-	// ---- the rules and branches the jobs rest on ----
 
 	[Theory]
 	[InlineData("2.0|Faster runs", "popUpYes")]

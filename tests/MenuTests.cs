@@ -202,7 +202,7 @@ public class MenuTests : GameTest
 		Assert.Equal(100, GlobalStorage.m_star);
 	}
 
-	/// <summary>Issue 4: every scene of the start runs and shows without a script error.</summary>
+	/// <summary>Every scene of the start runs and shows without a script error.</summary>
 	[Theory]
 	[InlineData("Intro")]
 	[InlineData("SceneIntro")]

@@ -119,8 +119,6 @@ public class PowerTests : GameTest
 		return s;
 	}
 
-	// ---- jobs ----
-
 	[Fact]
 	public void X2GrowsShakesKnocksAwayWhatItTouchesAndEndsWithABlink()
 	{
@@ -320,8 +318,6 @@ public class PowerTests : GameTest
 		Assert.Equal(Find("MainCamera").GetComponent<CameraWork>().m_backgroundColor[1].g, Camera.GetComponent<Camera>().backgroundColor.g);
 		Assert.Contains("Bonus", Text("subMessage"));
 	}
-
-	// ---- rules ----
 
 	[Fact]
 	public void AnExtremeDuringAPowerUpRestartsTheSameOneWithoutStackingIt()

@@ -45,8 +45,6 @@ public class RunEndTests : GameTest
 		return false;
 	}
 
-	// ---- the jobs ----
-
 	[Fact]
 	public void TutorialShowsItsTipsThenTheBossAndEndsCompleted()
 	{
@@ -202,8 +200,6 @@ public class RunEndTests : GameTest
 		Assert.True(MusicPlaying());
 		Assert.True(GlobalData.m_distance > distance);
 	}
-
-	// ---- the rules they rest on ----
 
 	[Theory]
 	[InlineData(1, "tutLeft")]

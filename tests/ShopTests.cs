@@ -36,7 +36,7 @@ public class ShopTests : GameTest
 		Assert.True(Find("panelStars").active);
 	}
 
-	// ---- 1. tabs ----
+	// ---- tabs ----
 
 	[Fact]
 	public void TabsShowTheirPanelsTheCostumeCharacterAndTheBalances()
@@ -66,7 +66,7 @@ public class ShopTests : GameTest
 		Assert.Equal(0, Camera.main.cullingMask);
 	}
 
-	// ---- 2. upgrades ----
+	// ---- upgrades ----
 
 	[Fact]
 	public void UpgradeChargesByLevelAndHidesTheButtonAtTheMaximumWithAchievement12()
@@ -122,7 +122,7 @@ public class ShopTests : GameTest
 		AssertNotEnoughStarsThenStarsTab();
 	}
 
-	// ---- 3. items ----
+	// ---- items ----
 
 	[Fact]
 	public void ItemsAreBoughtWithStarsAndTheWarpWithEggs()
@@ -153,7 +153,7 @@ public class ShopTests : GameTest
 		AssertNotEnoughStarsThenStarsTab();
 	}
 
-	// ---- 4. mystery box and gift box ----
+	// ---- mystery box and gift box ----
 
 	/// <summary>GO: numbers roll for 3 s, then the rewards show, and the screen closes 3 s later.</summary>
 	void RollBoxAndCheckRewards()
@@ -210,7 +210,7 @@ public class ShopTests : GameTest
 		Assert.Equal("@ " + GlobalStorage.m_star, Text("mainmenu_star"));
 	}
 
-	// ---- 5. costumes ----
+	// ---- costumes ----
 
 	[Fact]
 	public void CostumeBoughtWithStarsIsSelectedSavedAndWornAfterTheShop()
@@ -291,7 +291,7 @@ public class ShopTests : GameTest
 		Assert.Equal(3, GlobalStorage.m_currnetChar);
 	}
 
-	// ---- 6. cash shop ----
+	// ---- cash shop ----
 
 	[Fact]
 	public void CashShopPaysOnlyAPaidPurchaseAfterBillingStarts()

@@ -58,7 +58,7 @@ public class WorldTests : GameTest, System.IDisposable
 		Answer("FacebookAppRequestReceiveHandler", Dict("data", new ArrayList()));
 	}
 
-	// ---- 1. Facebook ----
+	// ---- Facebook ----
 
 	[Fact]
 	public void FacebookInitEndsWithNoConnectionAndTheLoginButton()
@@ -174,7 +174,6 @@ public class WorldTests : GameTest, System.IDisposable
 		Play("frames 2");
 		Assert.False(Find("screenMysteryBox").active);   // the stand-in answers with an error
 		GlobalSNS.m_msgIdToRemove = "m1";
-		int stars = GlobalStorage.m_star;
 		Answer("FacebookAppRequestOpenHandler", Dict("success", true));
 		Assert.Equal(0, GlobalSNS.GetAppRequestsCount());
 		Assert.Equal("0", Find("msgCount").GetComponent<UILabel>().text);
@@ -224,7 +223,7 @@ public class WorldTests : GameTest, System.IDisposable
 		Assert.Null(GlobalSNS.GetPicture("b"));
 	}
 
-	// ---- 2. Twitter, video ad, GameCenter ----
+	// ---- Twitter, video ad, GameCenter ----
 
 	[Fact]
 	public void TwitterVideoAdAndGameCenterAnswerThroughTheirStandIns()
@@ -238,7 +237,7 @@ public class WorldTests : GameTest, System.IDisposable
 		Assert.Contains("TwitterAndroid post not sent: sign-in is not available in this build", Debug.Lines);
 	}
 
-	// ---- 3. Curved world ----
+	// ---- Curved world ----
 
 	void StartRun()
 	{
@@ -302,7 +301,7 @@ public class WorldTests : GameTest, System.IDisposable
 		Assert.Equal(-GlobalData.m_speed / 10f / 30f, step, 3);
 	}
 
-	// ---- 4. Camera ----
+	// ---- Camera ----
 
 	[Fact]
 	public void TheCameraTakesEachModeAndFollowsThePlayer()
@@ -341,7 +340,7 @@ public class WorldTests : GameTest, System.IDisposable
 		Assert.Equal(rest.w, cam.localRotation.w);
 	}
 
-	// ---- 5. Effects ----
+	// ---- Effects ----
 
 	[Fact]
 	public void TheFadeFadesAndCallsBack()
